@@ -1,0 +1,407 @@
+// Stand-in for MFC, the Win32 calls, the C runtime and the C++/CLI runtime, written over Windows Forms; not the real libraries.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace c
+{
+	internal struct __clr_placement_new_t
+	{
+	}
+}
+
+namespace Microsoft.VisualC.MFC
+{
+	internal struct CWinFormsView
+	{
+		public CView m_view;
+	}
+
+	internal struct cr
+	{
+		public CWnd m_wnd;
+	}
+
+	internal class CWinFormsEventsHelper
+	{
+	}
+}
+
+// gcroot: 8 bytes holding a GCHandle as a long.
+internal struct ct
+{
+	public long m_handle;
+}
+
+internal struct cv
+{
+	public long m_handle;
+}
+
+internal struct cw
+{
+	public long m_handle;
+}
+
+internal struct cy
+{
+	public long m_handle;
+}
+
+internal unsafe struct CWnd
+{
+	public ct m_hWnd;
+	// The class's Get...MessageMap function, standing in for the virtual GetMessageMap.
+	public void* m_pfnGetMessageMap;
+}
+
+internal struct CFrameWnd
+{
+	public CWnd m_wnd;
+}
+
+internal struct CControlBar
+{
+	public CWnd m_wnd;
+}
+
+internal unsafe struct CView
+{
+	public CWnd m_wnd;
+	public CDocument* m_pDocument;
+}
+
+internal struct CDocument
+{
+	public int m_bModified;
+}
+
+internal struct CObject
+{
+}
+
+internal struct CDC
+{
+}
+
+internal struct CDataExchange
+{
+}
+
+internal struct CRuntimeClass
+{
+}
+
+internal struct tagMSG
+{
+}
+
+internal struct tagHELPINFO
+{
+}
+
+internal struct tagCREATESTRUCTW
+{
+}
+
+internal struct CMenu
+{
+	public IntPtr m_hMenu;
+}
+
+internal unsafe struct AFX_MSGMAP
+{
+	public AFX_MSGMAP_ENTRY* lpEntries;
+}
+
+internal unsafe struct AFX_MSGMAP_ENTRY
+{
+	public uint nMessage;
+	public uint nCode;
+	public uint nID;
+	public void* pfn;
+
+	public AFX_MSGMAP_ENTRY(uint nMessage, uint nCode, uint nID, void* pfn)
+	{
+		this.nMessage = nMessage;
+		this.nCode = nCode;
+		this.nID = nID;
+		this.pfn = pfn;
+	}
+}
+
+internal partial class Module1
+{
+	// Win32 key states that the host window's KeyDown and KeyUp record.
+	internal static readonly bool[] keyDown = new bool[256];
+
+	private unsafe static readonly int* errno = (int*)@new(4UL);
+
+	private unsafe static readonly CRuntimeClass* controlBarClass = (CRuntimeClass*)@new(1UL);
+
+	private unsafe static readonly CRuntimeClass* frameWndClass = (CRuntimeClass*)@new(1UL);
+
+	private unsafe static readonly CRuntimeClass* documentClass = (CRuntimeClass*)@new(1UL);
+
+	private unsafe static readonly CRuntimeClass* dialogClass = (CRuntimeClass*)@new(1UL);
+
+	private unsafe static readonly CRuntimeClass* viewClass = (CRuntimeClass*)@new(1UL);
+
+	internal unsafe static void* @new(ulong size)
+	{
+		byte* p = (byte*)Marshal.AllocHGlobal((IntPtr)(long)size);
+		for (ulong i = 0UL; i < size; i++)
+		{
+			p[i] = 0;
+		}
+		return p;
+	}
+
+	internal unsafe static void delete(void* p)
+	{
+		Marshal.FreeHGlobal((IntPtr)p);
+	}
+
+	internal unsafe static void free(void* p)
+	{
+		Marshal.FreeHGlobal((IntPtr)p);
+	}
+
+	internal unsafe static void memmove(void* dst, void* src, ulong count)
+	{
+		// Copied from the end when the destination lies after the source, so that overlapping bytes are read before they are written.
+		byte* d = (byte*)dst;
+		byte* s = (byte*)src;
+		for (ulong i = 0UL; i < count; i++)
+		{
+			ulong n = d > s ? count - 1UL - i : i;
+			d[n] = s[n];
+		}
+	}
+
+	internal unsafe static int* _errno()
+	{
+		return errno;
+	}
+
+	internal static void _invalid_parameter_noinfo()
+	{
+	}
+
+	// memcpy_s
+	internal unsafe static int bli(void* dst, ulong dstSize, void* src, ulong count)
+	{
+		return MemMoveSafe(dst, dstSize, src, count);
+	}
+
+	internal static double round(double x)
+	{
+		return Math.Round(x, MidpointRounding.AwayFromZero);
+	}
+
+	internal unsafe static int _atexit_m(delegate*<void> pf)
+	{
+		IntPtr p = (IntPtr)pf;
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => ((delegate*<void>)p)();
+		return 0;
+	}
+
+	internal static uint GetLastError()
+	{
+		return (uint)Marshal.GetLastWin32Error();
+	}
+
+	internal static short GetKeyState(int nVirtKey)
+	{
+		Keys modifier = nVirtKey == 16 ? Keys.Shift : (nVirtKey == 17 ? Keys.Control : (nVirtKey == 18 ? Keys.Alt : Keys.None));
+		bool down = keyDown[nVirtKey & 255] || (modifier != Keys.None && (Control.ModifierKeys & modifier) != Keys.None);
+		return (short)(down ? -128 : 0);
+	}
+
+	internal static void AfxThrowMemoryException()
+	{
+		throw new OutOfMemoryException();
+	}
+
+	internal static void AfxThrowOleException(int hr)
+	{
+		throw new COMException(null, hr);
+	}
+
+	// The window's Control, kept in its gcroot.
+	internal unsafe static Control GetControl(CWnd* wnd)
+	{
+		return (Control)((GCHandle)new IntPtr(*(long*)(&wnd->m_hWnd))).Target;
+	}
+
+	// Makes control the window wnd, with the message map that pfnGetMessageMap returns.
+	internal unsafe static void Attach(CWnd* wnd, Control control, void* pfnGetMessageMap)
+	{
+		*(long*)(&wnd->m_hWnd) = (long)(IntPtr)GCHandle.Alloc(control);
+		wnd->m_pfnGetMessageMap = pfnGetMessageMap;
+		control.Tag = (IntPtr)wnd;
+	}
+
+	internal unsafe static CView* GetActiveView(CFrameWnd* frame)
+	{
+		return (CView*)(IntPtr)GetControl((CWnd*)frame).Controls[0].Tag;
+	}
+
+	// CFrameWnd::ShowControlBar
+	internal unsafe static void byu(CFrameWnd* frame, CControlBar* bar, int bShow, int bDelay)
+	{
+		GetControl((CWnd*)bar).Visible = bShow != 0;
+	}
+
+	// CControlBar::PreTranslateMessage
+	internal unsafe static int byn(CControlBar* bar, tagMSG* pMsg)
+	{
+		return 0;
+	}
+
+	internal unsafe static void byo(CControlBar* bar)
+	{
+	}
+
+	// CWnd::GetParentFrame
+	internal unsafe static CFrameWnd* bzo(CWnd* wnd)
+	{
+		for (Control control = GetControl(wnd).Parent; control != null; control = control.Parent)
+		{
+			if (control.Tag is IntPtr)
+			{
+				return (CFrameWnd*)(IntPtr)control.Tag;
+			}
+		}
+		return null;
+	}
+
+	// CWnd::EnableWindow
+	internal unsafe static void bzr(CWnd* wnd, int bEnable)
+	{
+		GetControl(wnd).Enabled = bEnable != 0;
+	}
+
+	// CWnd::GetDlgItem
+	internal unsafe static CWnd* chl(CWnd* wnd, int nID)
+	{
+		Control control = GetControl(wnd).Controls.Find(nID.ToString(), true)[0];
+		if (!(control.Tag is IntPtr))
+		{
+			Attach((CWnd*)@new((ulong)sizeof(CWnd)), control, null);
+		}
+		return (CWnd*)(IntPtr)control.Tag;
+	}
+
+	// CWnd::ModifyStyle
+	internal unsafe static void cfy(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
+	{
+		if ((dwAdd & 262144u) != 0u)
+		{
+			((Form)GetControl(wnd)).FormBorderStyle = FormBorderStyle.Sizable;
+		}
+	}
+
+	// CWnd::Default
+	internal unsafe static int chq(CWnd* wnd)
+	{
+		return 0;
+	}
+
+	// CDocument::~CDocument: the document holds no gcroot of its own.
+	internal unsafe static void cgq(CDocument* document)
+	{
+	}
+
+	// CWnd::~CWnd
+	internal unsafe static void cch(CWnd* wnd)
+	{
+		FreeGCHandle(&wnd->m_hWnd);
+	}
+
+	// CDocument::OnNewDocument
+	internal unsafe static int cgr(CDocument* document)
+	{
+		document->m_bModified = 0;
+		return 1;
+	}
+
+	internal unsafe static CRuntimeClass* bzk()
+	{
+		return controlBarClass;
+	}
+
+	internal unsafe static CRuntimeClass* cfm()
+	{
+		return frameWndClass;
+	}
+
+	internal unsafe static CRuntimeClass* cgo()
+	{
+		return documentClass;
+	}
+
+	internal unsafe static CRuntimeClass* cgw()
+	{
+		return dialogClass;
+	}
+
+	internal unsafe static CRuntimeClass* ccj()
+	{
+		return viewClass;
+	}
+
+	internal static double bzv(long hWnd)
+	{
+		using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+		{
+			return graphics.DpiX / 96.0;
+		}
+	}
+
+	internal static double bzw(long hWnd)
+	{
+		using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
+		{
+			return graphics.DpiY / 96.0;
+		}
+	}
+
+	// A message map from its entries, ended by a zero entry as the map macros end it.
+	internal unsafe static AFX_MSGMAP* MakeMessageMap(params AFX_MSGMAP_ENTRY[] entries)
+	{
+		AFX_MSGMAP* map = (AFX_MSGMAP*)@new((ulong)sizeof(AFX_MSGMAP));
+		map->lpEntries = (AFX_MSGMAP_ENTRY*)@new((ulong)((entries.Length + 1) * sizeof(AFX_MSGMAP_ENTRY)));
+		for (int i = 0; i < entries.Length; i++)
+		{
+			map->lpEntries[i] = entries[i];
+		}
+		return map;
+	}
+
+	internal static Assembly AfxFindResourceHandle(long lpszName, long lpszType)
+	{
+		throw new NotImplementedException();
+	}
+
+	internal static IntPtr LoadMenuW(Assembly hInstance, long lpMenuName)
+	{
+		throw new NotImplementedException();
+	}
+
+	// CMenu::Attach
+	internal unsafe static int cam(CMenu* menu, IntPtr hMenu)
+	{
+		throw new NotImplementedException();
+	}
+
+	internal unsafe static int DoModal(CWnd* dialog, uint nIDTemplate)
+	{
+		throw new NotImplementedException();
+	}
+}
