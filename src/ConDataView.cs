@@ -1,5 +1,9 @@
 using System;
 using System.Data;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ConDataGrid;
 
 internal struct CConDataView
 {
@@ -38,14 +42,71 @@ internal partial class Module1
 
 	internal static int apy;
 
+	// What the start made, released by bao at exit.
+	internal unsafe static CConDataView* dataView;
+
+	internal unsafe static CConRowsFrame* rowsFrame;
+
+	internal unsafe static CConRowsView* rowsView;
+
+	internal unsafe static CConRowsDoc* rowsDoc;
+
+	private static bool started;
+
+	// The start: makes the data view bar, its rows frame, the rows view with its grid and the
+	// document holding the table, joins them and shows the bar in the host frame.
 	internal unsafe static CConRowsView* OpenDataView(DataTable table)
 	{
-		throw new NotImplementedException();
+		if (!started)
+		{
+			ComputeScaledWidth();
+			ComputeScaledHeight();
+			RegisterExitHandler();
+			started = true;
+		}
+		dataView = (CConDataView*)@new((ulong)sizeof(CConDataView));
+		rowsFrame = (CConRowsFrame*)@new((ulong)sizeof(CConRowsFrame));
+		rowsView = (CConRowsView*)@new((ulong)sizeof(CConRowsView));
+		rowsDoc = (CConRowsDoc*)@new((ulong)sizeof(CConRowsDoc));
+		Panel bar = new Panel();
+		bar.Size = new Size(aqd, apy);
+		bar.Visible = false;
+		Panel frame = new Panel();
+		frame.Dock = DockStyle.Fill;
+		ConDataGridView grid = new ConDataGridView();
+		grid.Dock = DockStyle.Fill;
+		Attach((CWnd*)dataView, bar, (delegate*<CConDataView*, AFX_MSGMAP*>)&GetDataViewMessageMap);
+		Attach((CWnd*)rowsFrame, frame, (delegate*<CConRowsFrame*, AFX_MSGMAP*>)&GetRowsFrameMessageMap);
+		Attach((CWnd*)rowsView, grid, (delegate*<CConRowsView*, AFX_MSGMAP*>)&GetRowsViewMessageMap);
+		GetControl((CWnd*)acedGetAcadFrame()).Controls.Add(bar);
+		bar.Controls.Add(frame);
+		frame.Controls.Add(grid);
+		RowsDocCheck(rowsDoc);
+		*(long*)(&rowsDoc->m_table) = (long)(IntPtr)GCHandle.Alloc(table);
+		((CView*)rowsView)->m_pDocument = (CDocument*)rowsDoc;
+		AllocGCHandle(&rowsView->m_delegate_map_proxy);
+		SetDelegateProxy(&rowsView->m_delegate_map_proxy, new CConRowsView.delegate_proxy_type(rowsView));
+		grid.DefaultAction += GetDelegateProxy(&rowsView->m_delegate_map_proxy).OnGridDefaultAction;
+		blz(rowsView, false);
+		bmh(rowsView, false);
+		RowsViewOnUpdate(rowsView, null, 0L, null);
+		ShowDataViewBar(dataView);
+		return rowsView;
 	}
 
-	internal static void bao()
+	// The exit routine that RegisterExitHandler registers.
+	internal unsafe static void bao()
 	{
-		throw new NotImplementedException();
+		ReleaseRowsDoc(rowsDoc);
+		FreeGCHandle(&rowsDoc->m_table);
+		FreeGCHandle(&rowsView->m_delegate_map_proxy);
+		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.cr*)rowsView);
+		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.cr*)rowsFrame);
+		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.cr*)dataView);
+		DeletePointer(rowsDoc);
+		DeletePointer(rowsView);
+		DeletePointer(rowsFrame);
+		DeletePointer(dataView);
 	}
 
 	internal unsafe static AFX_MSGMAP* bcb()

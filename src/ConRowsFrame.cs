@@ -14,7 +14,7 @@ internal partial class Module1
 
 	internal unsafe static void bom(CConRowsFrame* frame)
 	{
-		throw new NotImplementedException();
+		GetControl((CWnd*)frame).Refresh();
 	}
 
 	internal unsafe static void bny(CConRowsFrame* frame)

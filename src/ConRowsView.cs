@@ -38,7 +38,11 @@ internal partial class Module1
 {
 	internal unsafe static ConDataGridView bbn(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		if (*(long*)(&((CWnd*)view)->m_hWnd) == 0L)
+		{
+			return null;
+		}
+		return GetControl((CWnd*)view) as ConDataGridView;
 	}
 
 	internal unsafe static AFX_MSGMAP* bey()
@@ -63,7 +67,9 @@ internal partial class Module1
 
 	internal unsafe static void bif(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		ConDataGridView conDataGridView = bbn(view);
+		conDataGridView.DataSource = null;
+		conDataGridView.DataSource = GetRowsTable(view);
 	}
 
 	internal unsafe static bool bjc(CConRowsView* view)
@@ -78,12 +84,12 @@ internal partial class Module1
 
 	internal unsafe static void blz(CConRowsView* view, bool b)
 	{
-		throw new NotImplementedException();
+		bbn(view).ReadOnly = !b;
 	}
 
 	internal unsafe static void bmh(CConRowsView* view, bool b)
 	{
-		throw new NotImplementedException();
+		bbn(view).AllowUserToAddRows = b;
 	}
 
 	internal unsafe static void bmf(CConRowsView* view)

@@ -1,5 +1,6 @@
 // Stand-in for the CAD host: its types and calls, and a small host program whose Main opens the data view; not the real host.
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 internal struct AcRxObject
@@ -82,9 +83,20 @@ internal partial class Module1
 		acedHelp(GetControl((CWnd*)dialog).Text);
 	}
 
+	private unsafe static CFrameWnd* acadFrame;
+
+	// The host's main window, made on first use.
 	internal unsafe static CFrameWnd* acedGetAcadFrame()
 	{
-		throw new NotImplementedException();
+		if (acadFrame == null)
+		{
+			Form form = new Form();
+			form.Text = "Host";
+			form.ClientSize = new Size(900, 400);
+			acadFrame = (CFrameWnd*)@new((ulong)sizeof(CFrameWnd));
+			Attach((CWnd*)acadFrame, form, null);
+		}
+		return acadFrame;
 	}
 
 	[STAThread]
