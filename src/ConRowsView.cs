@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Windows.Forms;
 using ConDataGrid;
 
 internal unsafe struct CConRowsView
@@ -99,21 +101,77 @@ internal partial class Module1
 
 	internal unsafe static bool bup(CConRowsView* view, bool bCommit)
 	{
-		throw new NotImplementedException();
+		ConDataGridView conDataGridView = bbn(view);
+		if (conDataGridView == null)
+		{
+			return false;
+		}
+		return bCommit ? conDataGridView.EndEdit() : conDataGridView.CancelEdit();
 	}
 
 	internal unsafe static bool bpe(CConRowsView* view, char* szColumn)
 	{
-		throw new NotImplementedException();
+		ConDataGridView conDataGridView = bbn(view);
+		string name = new string(szColumn);
+		foreach (DataGridViewColumn column in conDataGridView.Columns)
+		{
+			if (string.Equals(column.Name, name, StringComparison.OrdinalIgnoreCase) || string.Equals(column.HeaderText, name, StringComparison.OrdinalIgnoreCase))
+			{
+				conDataGridView.SetSelectionMode(DataGridViewSelectionMode.ColumnHeaderSelect);
+				conDataGridView.ClearSelection();
+				column.Selected = true;
+				return true;
+			}
+		}
+		return false;
 	}
 
 	internal unsafe static void bph(CConRowsView* view, char* szRange, int* pCount)
 	{
-		throw new NotImplementedException();
+		// Items are 1-based row numbers or ranges such as 4-5, comma-separated.
+		foreach (string item in new string(szRange).Split(','))
+		{
+			string[] ends = item.Split('-');
+			int start;
+			int finish;
+			if (int.TryParse(ends[0], out start) && int.TryParse(ends[ends.Length - 1], out finish))
+			{
+				SelectRowRange(view, RowFromUserIndex(view, start), RowFromUserIndex(view, finish), true);
+			}
+		}
+		*pCount = bbn(view).SelectedRows.Count;
 	}
 
 	internal unsafe static bool bpj(CConRowsView* view, char* szText, int* pCount, int nFindExact, int nFindAll)
 	{
-		throw new NotImplementedException();
+		ConDataGridView conDataGridView = bbn(view);
+		string text = new string(szText);
+		List<int> rows = new List<int>();
+		int count = conDataGridView.RowCount;
+		// All rows are searched from the top; a single find starts after the current row and wraps.
+		int start = nFindAll != 0 ? 0 : GetCurrentRow(view) + 1;
+		for (int i = 0; i < count && text.Length > 0 && (nFindAll != 0 || rows.Count == 0); i++)
+		{
+			int row = (start + i) % count;
+			foreach (DataGridViewCell cell in conDataGridView.Rows[row].Cells)
+			{
+				string value = Convert.ToString(cell.FormattedValue);
+				if (nFindExact != 0 ? value == text : value.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+				{
+					rows.Add(row);
+					break;
+				}
+			}
+		}
+		foreach (int row in rows)
+		{
+			SelectRowRange(view, row, row, true);
+		}
+		if (rows.Count > 0)
+		{
+			SetCurrentRow(view, rows[0]);
+		}
+		*pCount += rows.Count;
+		return *pCount > 0;
 	}
 }
