@@ -143,6 +143,15 @@ namespace ConDataGrid
 			}
 		}
 
+		protected override void OnCellDoubleClick(DataGridViewCellEventArgs e)
+		{
+			if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && DefaultAction != null)
+			{
+				DefaultAction(this, new HandledEventArgs());
+			}
+			base.OnCellDoubleClick(e);
+		}
+
 		protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
 		{
 			if (SelectionMode != DataGridViewSelectionMode.ColumnHeaderSelect)
@@ -165,32 +174,54 @@ namespace ConDataGrid
 
 		public void OnFreezeColumns()
 		{
-			throw new NotImplementedException();
+			int last = SelectedColumns.Cast<DataGridViewColumn>().Select(column => column.DisplayIndex).DefaultIfEmpty(-1).Max();
+			// Mono freezes only the column itself, so each column up to it is frozen.
+			foreach (DataGridViewColumn column in Columns)
+			{
+				if (column.DisplayIndex <= last)
+				{
+					column.Frozen = true;
+				}
+			}
 		}
 
 		public void OnUnFreezeColumns()
 		{
-			throw new NotImplementedException();
+			foreach (DataGridViewColumn column in Columns)
+			{
+				column.Frozen = false;
+			}
 		}
 
 		public void OnEditCopy()
 		{
-			throw new NotImplementedException();
+			DataObject content = GetClipboardContent();
+			if (content != null)
+			{
+				Clipboard.SetDataObject(content);
+			}
 		}
 
 		public void OnEditCut()
 		{
-			throw new NotImplementedException();
+			OnEditCopy();
+			OnEditClear();
 		}
 
 		public void OnEditClear()
 		{
-			throw new NotImplementedException();
+			foreach (DataGridViewCell cell in SelectedCells)
+			{
+				if (!cell.ReadOnly)
+				{
+					cell.Value = DBNull.Value;
+				}
+			}
 		}
 
 		public void OnEditEdit()
 		{
-			throw new NotImplementedException();
+			BeginEdit(true);
 		}
 	}
 }

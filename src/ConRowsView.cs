@@ -54,17 +54,27 @@ internal partial class Module1
 
 	internal unsafe static void bfi(CConRowsView* view, tagAlignOption.Option option)
 	{
-		throw new NotImplementedException();
+		DataGridViewContentAlignment[] alignments = { DataGridViewContentAlignment.MiddleLeft, DataGridViewContentAlignment.MiddleCenter, DataGridViewContentAlignment.MiddleRight, DataGridViewContentAlignment.NotSet };
+		foreach (DataGridViewColumn column in bbn(view).SelectedColumns)
+		{
+			column.DefaultCellStyle.Alignment = alignments[(int)option];
+		}
 	}
 
 	internal unsafe static void bga(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		SortRows(view, "[" + bbn(view).CurrentCell.OwningColumn.DataPropertyName + "] ASC");
 	}
 
 	internal unsafe static void bgc(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		SortRows(view, "[" + bbn(view).CurrentCell.OwningColumn.DataPropertyName + "] DESC");
+	}
+
+	// Sorts the rows of the view's document table by "[column] ASC" or DESC items, in order.
+	internal unsafe static void SortRows(CConRowsView* view, string sort)
+	{
+		GetRowsTable(view).DefaultView.Sort = sort;
 	}
 
 	internal unsafe static void bif(CConRowsView* view)
@@ -76,12 +86,13 @@ internal partial class Module1
 
 	internal unsafe static bool bjc(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		return !bbn(view).ReadOnly;
 	}
 
 	internal unsafe static bool bjw(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		ConDataGridView conDataGridView = bbn(view);
+		return bjc(view) && conDataGridView.CurrentCell != null && conDataGridView.BeginEdit(true);
 	}
 
 	internal unsafe static void blz(CConRowsView* view, bool b)
@@ -96,7 +107,7 @@ internal partial class Module1
 
 	internal unsafe static void bmf(CConRowsView* view)
 	{
-		throw new NotImplementedException();
+		bbn(view).AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
 	}
 
 	internal unsafe static bool bup(CConRowsView* view, bool bCommit)
