@@ -109,13 +109,19 @@ internal partial class Module1
 		DeletePointer(dataView);
 	}
 
+	private unsafe static AFX_MSGMAP* dataViewMap;
+
 	internal unsafe static AFX_MSGMAP* bcb()
 	{
-		throw new NotImplementedException();
+		if (dataViewMap == null)
+		{
+			dataViewMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(83u, 0u, 0u, (delegate*<CConDataView*, tagHELPINFO*, int>)&DataViewOnHelpInfo));
+		}
+		return dataViewMap;
 	}
 
 	internal unsafe static void bed(CConDataView* view)
 	{
-		throw new NotImplementedException();
+		acedHelp("data view");
 	}
 }

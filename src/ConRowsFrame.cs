@@ -7,9 +7,15 @@ internal struct CConRowsFrame
 
 internal partial class Module1
 {
+	private unsafe static AFX_MSGMAP* rowsFrameMap;
+
 	internal unsafe static AFX_MSGMAP* bmy()
 	{
-		throw new NotImplementedException();
+		if (rowsFrameMap == null)
+		{
+			rowsFrameMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(24u, 0u, 0u, (delegate*<CConRowsFrame*, int, void>)&RowsFrameRefresh));
+		}
+		return rowsFrameMap;
 	}
 
 	internal unsafe static void bom(CConRowsFrame* frame)

@@ -49,7 +49,8 @@ internal partial class Module1
 
 	internal unsafe static AFX_MSGMAP* bey()
 	{
-		throw new NotImplementedException();
+		// Placeholder until the context-menu issue: a map with no entries.
+		return MakeMessageMap();
 	}
 
 	internal unsafe static void bfi(CConRowsView* view, tagAlignOption.Option option)

@@ -245,6 +245,42 @@ internal partial class Module1
 		*(long*)(&wnd->m_hWnd) = (long)(IntPtr)GCHandle.Alloc(control);
 		wnd->m_pfnGetMessageMap = pfnGetMessageMap;
 		control.Tag = (IntPtr)wnd;
+		control.VisibleChanged += (sender, e) => SendMessage(wnd, 24u, control.Visible ? 1UL : 0UL, 0L);
+	}
+
+	// Calls the handler that the window's message map holds for the message, in the form the
+	// message implies; WM_COMMAND is found by its notification code and id. 0 when none.
+	internal unsafe static long SendMessage(CWnd* wnd, uint message, ulong wParam, long lParam)
+	{
+		if (wnd->m_pfnGetMessageMap == null)
+		{
+			return 0L;
+		}
+		for (AFX_MSGMAP_ENTRY* entry = ((delegate*<CWnd*, AFX_MSGMAP*>)wnd->m_pfnGetMessageMap)(wnd)->lpEntries; entry->nMessage != 0u; entry++)
+		{
+			if (entry->nMessage == message && (message != 273u || (entry->nCode == (uint)(wParam >> 16 & 65535UL) && entry->nID == (uint)(wParam & 65535UL))))
+			{
+				switch (message)
+				{
+				case 1u:
+					return ((delegate*<CWnd*, tagCREATESTRUCTW*, int>)entry->pfn)(wnd, (tagCREATESTRUCTW*)lParam);
+				case 83u:
+					return ((delegate*<CWnd*, tagHELPINFO*, int>)entry->pfn)(wnd, (tagHELPINFO*)lParam);
+				case 24u:
+					((delegate*<CWnd*, int, void>)entry->pfn)(wnd, (int)wParam);
+					return 0L;
+				case 2u:
+				case 123u:
+				case 272u:
+				case 273u:
+					((delegate*<CWnd*, void>)entry->pfn)(wnd);
+					return 0L;
+				default:
+					return ((delegate*<CWnd*, ulong, long, long>)entry->pfn)(wnd, wParam, lParam);
+				}
+			}
+		}
+		return 0L;
 	}
 
 	internal unsafe static CView* GetActiveView(CFrameWnd* frame)
