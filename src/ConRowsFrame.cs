@@ -30,11 +30,12 @@ internal partial class Module1
 
 	internal unsafe static void bnz(CConRowsFrame* frame)
 	{
-		throw new NotImplementedException();
+		RowsViewOnUpdate((CConRowsView*)GetActiveView((CFrameWnd*)frame), null, 0L, null);
 	}
 
+	// Close: hides the data view bar that holds the frame.
 	internal unsafe static void boa(CConRowsFrame* frame)
 	{
-		throw new NotImplementedException();
+		byu((CFrameWnd*)acedGetAcadFrame(), (CControlBar*)(IntPtr)GetControl((CWnd*)frame).Parent.Tag, 0, 0);
 	}
 }

@@ -47,10 +47,31 @@ internal partial class Module1
 		return GetControl((CWnd*)view) as ConDataGridView;
 	}
 
+	private unsafe static AFX_MSGMAP* rowsViewMap;
+
 	internal unsafe static AFX_MSGMAP* bey()
 	{
-		// Placeholder until the context-menu issue: a map with no entries.
-		return MakeMessageMap();
+		if (rowsViewMap == null)
+		{
+			rowsViewMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(123u, 0u, 0u, (delegate*<CConRowsView*, void>)&RowsViewOnContextMenu), Command(26201u, &FreezeColumns), Command(26202u, &UnfreezeColumns), Command(26203u, &HideSelectedColumns), Command(26204u, &ShowAllColumns), Command(26205u, &AlignLeft), Command(26206u, &AlignCenter), Command(26207u, &AlignRight), Command(26208u, &AlignDefault), Command(26209u, &RunDefaultAction), Command(26210u, &AddNewRow), Command(26211u, &EditCopy), Command(26212u, &EditCut), Command(26213u, &EditClear), Command(26214u, &EditEdit), Command(26215u, &ProcessSelectedColumn), Command(26216u, &ProcessSelectedColumnAlt), Command(26217u, &ForwardToFrame1), Command(26218u, &ForwardToFrame2), Command(26219u, &ForwardToFrame3), Command(26220u, &EnableOption1), Command(26221u, &EnableOption2), Command(26222u, &ApplyOption3));
+		}
+		return rowsViewMap;
+	}
+
+	// A WM_COMMAND entry for an item of the rows-view menu.
+	private unsafe static AFX_MSGMAP_ENTRY Command(uint nID, delegate*<CConRowsView*, void> pfn)
+	{
+		return new AFX_MSGMAP_ENTRY(273u, 0u, nID, pfn);
+	}
+
+	// WM_CONTEXTMENU: shows the rows-view menu.
+	internal unsafe static void RowsViewOnContextMenu(CConRowsView* view)
+	{
+		CMenu menu;
+		if (LoadMenuResource(&menu, 26200u) != 0)
+		{
+			TrackPopupMenu(&menu, (CWnd*)view);
+		}
 	}
 
 	internal unsafe static void bfi(CConRowsView* view, tagAlignOption.Option option)

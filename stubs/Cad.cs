@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using ConDataGrid;
@@ -204,7 +205,16 @@ internal partial class Module1
 			ClearMarkedRows(view);
 			break;
 		default:
-			return "unknown command: " + line;
+			// The text of a rows-view menu item does what clicking the item does.
+			CMenu menu;
+			LoadMenuResource(&menu, 26200u);
+			ToolStripItem item = ((ContextMenuStrip)((GCHandle)menu.m_hMenu).Target).Items.Cast<ToolStripItem>().FirstOrDefault(i => string.Equals(i.Text, line, StringComparison.OrdinalIgnoreCase));
+			if (item == null)
+			{
+				return "unknown command: " + line;
+			}
+			SendMessage((CWnd*)view, 273u, (uint)item.Tag, 0L);
+			break;
 		}
 		ConDataGridView grid = bbn(view);
 		int column;

@@ -142,15 +142,8 @@ internal partial class Module1
 
 	private unsafe static readonly int* errno = (int*)@new(4UL);
 
-	private unsafe static readonly CRuntimeClass* controlBarClass = (CRuntimeClass*)@new(1UL);
-
-	private unsafe static readonly CRuntimeClass* frameWndClass = (CRuntimeClass*)@new(1UL);
-
-	private unsafe static readonly CRuntimeClass* documentClass = (CRuntimeClass*)@new(1UL);
-
-	private unsafe static readonly CRuntimeClass* dialogClass = (CRuntimeClass*)@new(1UL);
-
-	private unsafe static readonly CRuntimeClass* viewClass = (CRuntimeClass*)@new(1UL);
+	// The CRuntimeClass of CControlBar, CFrameWnd, CDocument, CAcUiDialog and CView, in that order.
+	private unsafe static readonly CRuntimeClass* runtimeClasses = (CRuntimeClass*)@new(5UL);
 
 	internal unsafe static void* @new(ulong size)
 	{
@@ -246,6 +239,13 @@ internal partial class Module1
 		wnd->m_pfnGetMessageMap = pfnGetMessageMap;
 		control.Tag = (IntPtr)wnd;
 		control.VisibleChanged += (sender, e) => SendMessage(wnd, 24u, control.Visible ? 1UL : 0UL, 0L);
+		control.MouseUp += (sender, e) =>
+		{
+			if (e.Button == MouseButtons.Right)
+			{
+				SendMessage(wnd, 123u, 0UL, 0L);
+			}
+		};
 	}
 
 	// Calls the handler that the window's message map holds for the message, in the form the
@@ -369,27 +369,27 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* bzk()
 	{
-		return controlBarClass;
+		return runtimeClasses + 0;
 	}
 
 	internal unsafe static CRuntimeClass* cfm()
 	{
-		return frameWndClass;
+		return runtimeClasses + 1;
 	}
 
 	internal unsafe static CRuntimeClass* cgo()
 	{
-		return documentClass;
+		return runtimeClasses + 2;
 	}
 
 	internal unsafe static CRuntimeClass* cgw()
 	{
-		return dialogClass;
+		return runtimeClasses + 3;
 	}
 
 	internal unsafe static CRuntimeClass* ccj()
 	{
-		return viewClass;
+		return runtimeClasses + 4;
 	}
 
 	internal static double bzv(long hWnd)
@@ -422,18 +422,46 @@ internal partial class Module1
 
 	internal static Assembly AfxFindResourceHandle(long lpszName, long lpszType)
 	{
-		throw new NotImplementedException();
+		return typeof(Module1).Assembly;
+	}
+
+	// The lines of resource id in the module's DataView.rc, each as its keyword, "text" and id.
+	internal static IEnumerable<Match> LoadResource(Assembly hInstance, long id, string type)
+	{
+		bool inside = false;
+		foreach (string line in new StreamReader(hInstance.GetManifestResourceStream("DataView.rc")).ReadToEnd().Split('\n'))
+		{
+			inside = line.StartsWith(id + " " + type) || (inside && !line.StartsWith("END"));
+			if (inside && !line.StartsWith(id + " ") && !line.StartsWith("BEGIN"))
+			{
+				yield return Regex.Match(line, "(\\w+)\\s*(?:\"([^\"]*)\",?)?\\s*(\\d*)");
+			}
+		}
 	}
 
 	internal static IntPtr LoadMenuW(Assembly hInstance, long lpMenuName)
 	{
-		throw new NotImplementedException();
+		ContextMenuStrip menu = new ContextMenuStrip();
+		foreach (Match item in LoadResource(hInstance, lpMenuName, "MENU"))
+		{
+			menu.Items.Add(item.Groups[2].Value).Tag = uint.Parse(item.Groups[3].Value);
+		}
+		return (IntPtr)GCHandle.Alloc(menu);
 	}
 
 	// CMenu::Attach
 	internal unsafe static int cam(CMenu* menu, IntPtr hMenu)
 	{
-		throw new NotImplementedException();
+		menu->m_hMenu = hMenu;
+		return 1;
+	}
+
+	// Shows the menu at the mouse; the chosen item's id goes to the owner as WM_COMMAND.
+	internal unsafe static void TrackPopupMenu(CMenu* menu, CWnd* owner)
+	{
+		ContextMenuStrip strip = (ContextMenuStrip)((GCHandle)menu->m_hMenu).Target;
+		strip.ItemClicked += (sender, e) => SendMessage(owner, 273u, (uint)e.ClickedItem.Tag, 0L);
+		strip.Show(Cursor.Position);
 	}
 
 	internal unsafe static int DoModal(CWnd* dialog, uint nIDTemplate)

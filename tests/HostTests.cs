@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ConDataGrid;
 using Xunit;
 
 public unsafe class HostTests
@@ -24,6 +27,29 @@ public unsafe class HostTests
 			Assert.Equal(1L, shown);
 			Assert.Equal(0L, withShift);
 			Assert.Equal("help: data view" + Environment.NewLine, output.ToString());
+		});
+	}
+
+	[Fact]
+	public void MenuItemsRunTheirHandlersThroughTheMessageMap()
+	{
+		Ui.Run(() =>
+		{
+			CConRowsView* view = Ui.Open();
+			ConDataGridView grid = Module1.bbn(view);
+			CMenu menu;
+			Module1.LoadMenuResource(&menu, 26200u);
+			ToolStripItemCollection items = ((ContextMenuStrip)((GCHandle)menu.m_hMenu).Target).Items;
+			Assert.Equal(22, items.Count);
+			Assert.Equal("Hide Columns", items[2].Text);
+			grid.SetSelectionMode(DataGridViewSelectionMode.ColumnHeaderSelect);
+			grid.Columns[1].Selected = true;
+			Module1.SendMessage((CWnd*)view, 273u, (uint)items[2].Tag, 0L);
+			Assert.False(grid.Columns[1].Visible);
+			Module1.SendMessage((CWnd*)view, 273u, 26218UL, 0L);
+			Assert.True(Module1.bbn(view).Columns[1].Visible);
+			Module1.SendMessage((CWnd*)view, 273u, 26219UL, 0L);
+			Assert.False(Module1.GetControl((CWnd*)Module1.dataView).Visible);
 		});
 	}
 }
