@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 internal struct CConRowsFrame
 {
@@ -23,9 +24,30 @@ internal partial class Module1
 		GetControl((CWnd*)frame).Refresh();
 	}
 
+	// Sort...: the column sort dialog for the frame's view; on OK the rows are sorted by the
+	// chosen groups' columns, in order, each ascending or descending.
 	internal unsafe static void bny(CConRowsFrame* frame)
 	{
-		throw new NotImplementedException();
+		CColumnSortDlg* dialog = (CColumnSortDlg*)@new((ulong)sizeof(CColumnSortDlg));
+		dialog->m_pView = (CConRowsView*)GetActiveView((CFrameWnd*)frame);
+		((CWnd*)dialog)->m_pfnGetMessageMap = (delegate*<CColumnSortDlg*, AFX_MSGMAP*>)&GetSortDialogMessageMap;
+		if (DoModal((CWnd*)dialog, 26170u) == 1)
+		{
+			CDataExchange dx;
+			SortDialogDoDataExchange(dialog, &dx);
+			string sort = "";
+			for (int g = 1; g <= 5 && ((ComboBox)GetControl(chl((CWnd*)dialog, 26174 + 3 * g))).SelectedIndex > 0; g++)
+			{
+				sort += ", [" + GetControl(chl((CWnd*)dialog, 26174 + 3 * g)).Text + "] " + (((RadioButton)GetControl(chl((CWnd*)dialog, 26176 + 3 * g))).Checked ? "DESC" : "ASC");
+			}
+			if (sort.Length > 0)
+			{
+				SortRows(dialog->m_pView, sort.Substring(2));
+			}
+		}
+		GetControl((CWnd*)dialog).Dispose();
+		cch((CWnd*)dialog);
+		delete(dialog);
 	}
 
 	internal unsafe static void bnz(CConRowsFrame* frame)

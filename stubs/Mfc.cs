@@ -464,8 +464,68 @@ internal partial class Module1
 		strip.Show(Cursor.Position);
 	}
 
+	// A Form built from the DIALOG resource, a row for each group of controls. Clicks (BN_CLICKED)
+	// and combo choices (CBN_SELCHANGE) go to the dialog as WM_COMMAND, F1 as WM_COMMANDHELP;
+	// OK and Cancel end it with IDOK or IDCANCEL.
 	internal unsafe static int DoModal(CWnd* dialog, uint nIDTemplate)
 	{
-		throw new NotImplementedException();
+		Form form = new Form();
+		form.FormBorderStyle = FormBorderStyle.FixedDialog;
+		form.AutoSize = true;
+		form.KeyPreview = true;
+		form.KeyDown += (sender, e) =>
+		{
+			if (e.KeyCode == Keys.F1)
+			{
+				SendMessage(dialog, 865u, 0UL, 0L);
+			}
+		};
+		FlowLayoutPanel rows = new FlowLayoutPanel();
+		rows.FlowDirection = FlowDirection.TopDown;
+		rows.AutoSize = true;
+		rows.WrapContents = false;
+		form.Controls.Add(rows);
+		FlowLayoutPanel row = null;
+		foreach (Match item in LoadResource(AfxFindResourceHandle(nIDTemplate, 5L), nIDTemplate, "DIALOG"))
+		{
+			string type = item.Groups[1].Value;
+			if (type == "CAPTION")
+			{
+				form.Text = item.Groups[2].Value;
+				continue;
+			}
+			Control control = type == "COMBOBOX" ? new ComboBox() : (type == "LTEXT" ? new Label() : (type == "AUTORADIOBUTTON" ? (Control)new RadioButton() : new Button()));
+			control.Text = item.Groups[2].Value;
+			control.Name = item.Groups[3].Value;
+			if (type == "LTEXT" || type == "DEFPUSHBUTTON")
+			{
+				row = new FlowLayoutPanel();
+				row.AutoSize = true;
+				row.WrapContents = false;
+				rows.Controls.Add(row);
+			}
+			row.Controls.Add(control);
+			uint nID = uint.Parse(control.Name);
+			ComboBox combo = control as ComboBox;
+			if (combo != null)
+			{
+				combo.DropDownStyle = ComboBoxStyle.DropDownList;
+				combo.SelectionChangeCommitted += (sender, e) => SendMessage(dialog, 273u, 65536UL | nID, 0L);
+				continue;
+			}
+			control.Click += (sender, e) =>
+			{
+				SendMessage(dialog, 273u, nID, 0L);
+				if (nID == 1u || nID == 2u)
+				{
+					form.DialogResult = (DialogResult)nID;
+				}
+			};
+		}
+		Attach(dialog, form, dialog->m_pfnGetMessageMap);
+		tagCREATESTRUCTW create;
+		SendMessage(dialog, 1u, 0UL, (long)(&create));
+		SendMessage(dialog, 272u, 0UL, 0L);
+		return (int)form.ShowDialog();
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ConDataGrid;
@@ -50,6 +51,38 @@ public unsafe class HostTests
 			Assert.True(Module1.bbn(view).Columns[1].Visible);
 			Module1.SendMessage((CWnd*)view, 273u, 26219UL, 0L);
 			Assert.False(Module1.GetControl((CWnd*)Module1.dataView).Visible);
+		});
+	}
+
+	[Fact]
+	public void SortDialogEnablesGroupsInTurnAndSortsOnOk()
+	{
+		Ui.Run(() =>
+		{
+			CConRowsView* view = Ui.Open();
+			string enabled = "";
+			// Runs in the dialog's modal loop: chooses City, then Name descending, empties and refills group 1.
+			Module1.GetControl((CWnd*)Module1.acedGetAcadFrame()).BeginInvoke(new Action(() =>
+			{
+				Form form = Application.OpenForms.Cast<Form>().Last();
+				Func<int, Control> item = id => form.Controls.Find(id.ToString(), true)[0];
+				Action<int, int> choose = (id, index) =>
+				{
+					((ComboBox)item(id)).SelectedIndex = index;
+					Module1.SendMessage((CWnd*)(IntPtr)form.Tag, 273u, 65536UL | (ulong)id, 0L);
+					enabled += string.Concat(new[] { 26180, 26183 }.Select(group => item(group).Enabled ? "1" : "0")) + " ";
+				};
+				enabled += form.FormBorderStyle + " ";
+				choose(26177, 2);
+				((RadioButton)item(26182)).Checked = true;
+				choose(26180, 1);
+				choose(26177, 0);
+				choose(26177, 2);
+				((Button)item(1)).PerformClick();
+			}));
+			Module1.SendMessage((CWnd*)view, 273u, 26217UL, 0L);
+			Assert.Equal("Sizable 10 11 00 10 ", enabled);
+			Assert.Equal("Dana,Carl,Ann,Ed,Bob", string.Join(",", Module1.bbn(view).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value)));
 		});
 	}
 }
