@@ -35,14 +35,14 @@ internal partial class Module1
 	{
 		for (int g = 1; g <= 5; g++)
 		{
-			ComboBox combo = (ComboBox)GetControl(chl((CWnd*)dialog, 26174 + 3 * g));
+			ComboBox combo = (ComboBox)GetControl(GetDlgItem((CWnd*)dialog, 26174 + 3 * g));
 			combo.Items.Add("");
 			foreach (DataGridViewColumn column in bbn(dialog->m_pView).Columns)
 			{
 				combo.Items.Add(column.DataPropertyName);
 			}
 			combo.SelectedIndex = 0;
-			((RadioButton)GetControl(chl((CWnd*)dialog, 26175 + 3 * g))).Checked = true;
+			((RadioButton)GetControl(GetDlgItem((CWnd*)dialog, 26175 + 3 * g))).Checked = true;
 		}
 		bsp(dialog, 26192u);
 	}
@@ -50,7 +50,7 @@ internal partial class Module1
 	// A group holding a column enables the next; an empty one disables every group after it.
 	internal unsafe static void bsp(CColumnSortDlg* dialog, uint nID)
 	{
-		if (((ComboBox)GetControl(chl((CWnd*)dialog, 26174 + 3 * (int)(nID - 26191u)))).SelectedIndex > 0)
+		if (((ComboBox)GetControl(GetDlgItem((CWnd*)dialog, 26174 + 3 * (int)(nID - 26191u)))).SelectedIndex > 0)
 		{
 			EnableSortGroup(dialog, nID + 1u, 1);
 			return;

@@ -36,9 +36,9 @@ internal partial class Module1
 			CDataExchange dx;
 			SortDialogDoDataExchange(dialog, &dx);
 			string sort = "";
-			for (int g = 1; g <= 5 && ((ComboBox)GetControl(chl((CWnd*)dialog, 26174 + 3 * g))).SelectedIndex > 0; g++)
+			for (int g = 1; g <= 5 && ((ComboBox)GetControl(GetDlgItem((CWnd*)dialog, 26174 + 3 * g))).SelectedIndex > 0; g++)
 			{
-				sort += ", [" + GetControl(chl((CWnd*)dialog, 26174 + 3 * g)).Text + "] " + (((RadioButton)GetControl(chl((CWnd*)dialog, 26176 + 3 * g))).Checked ? "DESC" : "ASC");
+				sort += ", [" + GetControl(GetDlgItem((CWnd*)dialog, 26174 + 3 * g)).Text + "] " + (((RadioButton)GetControl(GetDlgItem((CWnd*)dialog, 26176 + 3 * g))).Checked ? "DESC" : "ASC");
 			}
 			if (sort.Length > 0)
 			{
@@ -46,7 +46,7 @@ internal partial class Module1
 			}
 		}
 		GetControl((CWnd*)dialog).Dispose();
-		cch((CWnd*)dialog);
+		ReleaseWnd((CWnd*)dialog);
 		delete(dialog);
 	}
 
@@ -58,6 +58,6 @@ internal partial class Module1
 	// Close: hides the data view bar that holds the frame.
 	internal unsafe static void boa(CConRowsFrame* frame)
 	{
-		byu((CFrameWnd*)acedGetAcadFrame(), (CControlBar*)(IntPtr)GetControl((CWnd*)frame).Parent.Tag, 0, 0);
+		ShowControlBar((CFrameWnd*)acedGetAcadFrame(), (CControlBar*)(IntPtr)GetControl((CWnd*)frame).Parent.Tag, 0, 0);
 	}
 }

@@ -88,7 +88,7 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetDataViewBaseClass()
 	{
-		return bzk();
+		return GetControlBarClass();
 	}
 
 	internal unsafe static void ShowDataViewBar(CConDataView* view)
@@ -96,18 +96,18 @@ internal partial class Module1
 		// A null view is skipped so that no bar is shown for it.
 		if (view != null)
 		{
-			byu((CFrameWnd*)acedGetAcadFrame(), (CControlBar*)view, 1, 0);
+			ShowControlBar((CFrameWnd*)acedGetAcadFrame(), (CControlBar*)view, 1, 0);
 		}
 	}
 
 	internal unsafe static int DataViewPreTranslateMessage(CConDataView* view, tagMSG* pMsg)
 	{
-		return byn((CControlBar*)view, pMsg);
+		return PreTranslateMessage((CControlBar*)view, pMsg);
 	}
 
 	internal unsafe static void ForwardToControlBar(CConDataView* view)
 	{
-		byo((CControlBar*)view);
+		ControlBarDefault((CControlBar*)view);
 	}
 
 	internal unsafe static int DataViewOnHelpInfo(CConDataView* view, tagHELPINFO* pHelpInfo)
@@ -148,7 +148,7 @@ internal partial class Module1
 	{
 		// Only the low 16 bits of the id are kept, as integer resource ids require.
 		long num = (long)((ulong)((ushort)nIDResource));
-		return cam(menu, LoadMenuW(AfxFindResourceHandle(num, 4L), num));
+		return AttachMenu(menu, LoadMenuW(AfxFindResourceHandle(num, 4L), num));
 	}
 
 	internal unsafe static AFX_MSGMAP* GetRowsViewMessageMap(CConRowsView* view)
@@ -346,17 +346,17 @@ internal partial class Module1
 
 	internal unsafe static void ForwardToFrame1(CConRowsView* view)
 	{
-		bny((CConRowsFrame*)bzo((CWnd*)view));
+		bny((CConRowsFrame*)GetParentFrame((CWnd*)view));
 	}
 
 	internal unsafe static void ForwardToFrame2(CConRowsView* view)
 	{
-		bnz((CConRowsFrame*)bzo((CWnd*)view));
+		bnz((CConRowsFrame*)GetParentFrame((CWnd*)view));
 	}
 
 	internal unsafe static void ForwardToFrame3(CConRowsView* view)
 	{
-		boa((CConRowsFrame*)bzo((CWnd*)view));
+		boa((CConRowsFrame*)GetParentFrame((CWnd*)view));
 	}
 
 	internal unsafe static void EnableOption1(CConRowsView* view)
@@ -403,17 +403,17 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseWinFormsWnd(Microsoft.VisualC.MFC.cr* wnd)
 	{
-		cch((CWnd*)wnd);
+		ReleaseWnd((CWnd*)wnd);
 	}
 
 	internal unsafe static CRuntimeClass* GetWinFormsViewClass()
 	{
-		return ccj();
+		return GetViewClass();
 	}
 
 	internal unsafe static void RowsViewOnUpdate(CConRowsView* view, CView* pSender, long lHint, CObject* pHint)
 	{
-		bom((CConRowsFrame*)bzo((CWnd*)view));
+		bom((CConRowsFrame*)GetParentFrame((CWnd*)view));
 		bif(view);
 	}
 
@@ -567,7 +567,7 @@ internal partial class Module1
 			}
 			else
 			{
-				bli((void*)pDest, (ulong)((long)nBufLen * 8L), (void*)pSource, (ulong)((long)nCount * 8L));
+				memcpy_s((void*)pDest, (ulong)((long)nBufLen * 8L), (void*)pSource, (ulong)((long)nCount * 8L));
 			}
 		}
 	}
@@ -579,7 +579,7 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetRowsFrameBaseClass()
 	{
-		return cfm();
+		return GetFrameWndClass();
 	}
 
 	internal unsafe static void RowsFrameRefresh(CConRowsFrame* frame, int value)
@@ -599,15 +599,15 @@ internal partial class Module1
 
 	internal static void ComputeScaledWidth()
 	{
-		double num = bzv(0L);
-		// The base width of 400 is scaled by the factor from bzv and rounded. For example, a
+		double num = GetDpiScaleX(0L);
+		// The base width of 400 is scaled by the factor from GetDpiScaleX and rounded. For example, a
 		// factor of 1.5 gives 600.
 		Module1.aqd = (int)round(num * 400.0);
 	}
 
 	internal static void ComputeScaledHeight()
 	{
-		double num = bzw(0L);
+		double num = GetDpiScaleY(0L);
 		// The base height of 310 is scaled the same way. For example, a factor of 1.5 gives 465.
 		Module1.apy = (int)round(num * 310.0);
 	}
@@ -730,17 +730,17 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetRowsDocBaseClass()
 	{
-		return cgo();
+		return GetDocumentClass();
 	}
 
 	internal unsafe static void ReleaseRowsDoc(CConRowsDoc* document)
 	{
-		cgq((CDocument*)document);
+		ReleaseDocument((CDocument*)document);
 	}
 
 	internal unsafe static int RowsDocCheck(CConRowsDoc* document)
 	{
-		if (cgr((CDocument*)document) != 0)
+		if (OnNewDocument((CDocument*)document) != 0)
 		{
 			return 1;
 		}
@@ -1123,17 +1123,17 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetSortDialogBaseClass()
 	{
-		return cgw();
+		return GetAcUiDialogClass();
 	}
 
 	internal unsafe static int SortDialogOnCreate(CColumnSortDlg* dialog, tagCREATESTRUCTW* lpCreateStruct)
 	{
 		// A -1 from the base create aborts window creation.
-		if (chq((CWnd*)dialog) == -1)
+		if (Default((CWnd*)dialog) == -1)
 		{
 			return -1;
 		}
-		cfy((CWnd*)dialog, 0u, 262144u, 0u);
+		ModifyStyle((CWnd*)dialog, 0u, 262144u, 0u);
 		return 0;
 	}
 
@@ -1155,48 +1155,48 @@ internal partial class Module1
 		{
 			if (nID == 26192u)
 			{
-				bzr(chl((CWnd*)dialog, 26192), bEnable);
-				bzr(chl((CWnd*)dialog, 26178), bEnable);
-				bzr(chl((CWnd*)dialog, 26177), bEnable);
-				bzr(chl((CWnd*)dialog, 26179), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26192), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26178), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26177), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26179), bEnable);
 				return;
 			}
 			if (nID == 26193u)
 			{
-				bzr(chl((CWnd*)dialog, 26193), bEnable);
-				bzr(chl((CWnd*)dialog, 26180), bEnable);
-				bzr(chl((CWnd*)dialog, 26181), bEnable);
-				bzr(chl((CWnd*)dialog, 26182), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26193), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26180), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26181), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26182), bEnable);
 				return;
 			}
 			if (nID != 26194u)
 			{
 				return;
 			}
-			bzr(chl((CWnd*)dialog, 26194), bEnable);
-			bzr(chl((CWnd*)dialog, 26183), bEnable);
-			bzr(chl((CWnd*)dialog, 26184), bEnable);
-			bzr(chl((CWnd*)dialog, 26185), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26194), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26183), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26184), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26185), bEnable);
 			return;
 		}
 		else
 		{
 			if (nID == 26195u)
 			{
-				bzr(chl((CWnd*)dialog, 26195), bEnable);
-				bzr(chl((CWnd*)dialog, 26186), bEnable);
-				bzr(chl((CWnd*)dialog, 26187), bEnable);
-				bzr(chl((CWnd*)dialog, 26188), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26195), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26186), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26187), bEnable);
+				EnableWindow(GetDlgItem((CWnd*)dialog, 26188), bEnable);
 				return;
 			}
 			if (nID != 26196u)
 			{
 				return;
 			}
-			bzr(chl((CWnd*)dialog, 26196), bEnable);
-			bzr(chl((CWnd*)dialog, 26189), bEnable);
-			bzr(chl((CWnd*)dialog, 26190), bEnable);
-			bzr(chl((CWnd*)dialog, 26191), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26196), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26189), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26190), bEnable);
+			EnableWindow(GetDlgItem((CWnd*)dialog, 26191), bEnable);
 			return;
 		}
 	}
@@ -1240,7 +1240,7 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetSortDialogBaseClassAlt()
 	{
-		return cgw();
+		return GetAcUiDialogClass();
 	}
 
 	internal unsafe static AFX_MSGMAP* GetProgressDialogMessageMap(CProgressDlg* dialog)

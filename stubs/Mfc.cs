@@ -186,8 +186,7 @@ internal partial class Module1
 	{
 	}
 
-	// memcpy_s
-	internal unsafe static int bli(void* dst, ulong dstSize, void* src, ulong count)
+	internal unsafe static int memcpy_s(void* dst, ulong dstSize, void* src, ulong count)
 	{
 		return MemMoveSafe(dst, dstSize, src, count);
 	}
@@ -288,24 +287,21 @@ internal partial class Module1
 		return (CView*)(IntPtr)GetControl((CWnd*)frame).Controls[0].Tag;
 	}
 
-	// CFrameWnd::ShowControlBar
-	internal unsafe static void byu(CFrameWnd* frame, CControlBar* bar, int bShow, int bDelay)
+	internal unsafe static void ShowControlBar(CFrameWnd* frame, CControlBar* bar, int bShow, int bDelay)
 	{
 		GetControl((CWnd*)bar).Visible = bShow != 0;
 	}
 
-	// CControlBar::PreTranslateMessage
-	internal unsafe static int byn(CControlBar* bar, tagMSG* pMsg)
+	internal unsafe static int PreTranslateMessage(CControlBar* bar, tagMSG* pMsg)
 	{
 		return 0;
 	}
 
-	internal unsafe static void byo(CControlBar* bar)
+	internal unsafe static void ControlBarDefault(CControlBar* bar)
 	{
 	}
 
-	// CWnd::GetParentFrame
-	internal unsafe static CFrameWnd* bzo(CWnd* wnd)
+	internal unsafe static CFrameWnd* GetParentFrame(CWnd* wnd)
 	{
 		for (Control control = GetControl(wnd).Parent; control != null; control = control.Parent)
 		{
@@ -317,14 +313,12 @@ internal partial class Module1
 		return null;
 	}
 
-	// CWnd::EnableWindow
-	internal unsafe static void bzr(CWnd* wnd, int bEnable)
+	internal unsafe static void EnableWindow(CWnd* wnd, int bEnable)
 	{
 		GetControl(wnd).Enabled = bEnable != 0;
 	}
 
-	// CWnd::GetDlgItem
-	internal unsafe static CWnd* chl(CWnd* wnd, int nID)
+	internal unsafe static CWnd* GetDlgItem(CWnd* wnd, int nID)
 	{
 		Control control = GetControl(wnd).Controls.Find(nID.ToString(), true)[0];
 		if (!(control.Tag is IntPtr))
@@ -334,8 +328,7 @@ internal partial class Module1
 		return (CWnd*)(IntPtr)control.Tag;
 	}
 
-	// CWnd::ModifyStyle
-	internal unsafe static void cfy(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
+	internal unsafe static void ModifyStyle(CWnd* wnd, uint dwRemove, uint dwAdd, uint nFlags)
 	{
 		if ((dwAdd & 262144u) != 0u)
 		{
@@ -343,56 +336,54 @@ internal partial class Module1
 		}
 	}
 
-	// CWnd::Default
-	internal unsafe static int chq(CWnd* wnd)
+	internal unsafe static int Default(CWnd* wnd)
 	{
 		return 0;
 	}
 
 	// CDocument::~CDocument: the document holds no gcroot of its own.
-	internal unsafe static void cgq(CDocument* document)
+	internal unsafe static void ReleaseDocument(CDocument* document)
 	{
 	}
 
 	// CWnd::~CWnd
-	internal unsafe static void cch(CWnd* wnd)
+	internal unsafe static void ReleaseWnd(CWnd* wnd)
 	{
 		FreeGCHandle(&wnd->m_hWnd);
 	}
 
-	// CDocument::OnNewDocument
-	internal unsafe static int cgr(CDocument* document)
+	internal unsafe static int OnNewDocument(CDocument* document)
 	{
 		document->m_bModified = 0;
 		return 1;
 	}
 
-	internal unsafe static CRuntimeClass* bzk()
+	internal unsafe static CRuntimeClass* GetControlBarClass()
 	{
 		return runtimeClasses + 0;
 	}
 
-	internal unsafe static CRuntimeClass* cfm()
+	internal unsafe static CRuntimeClass* GetFrameWndClass()
 	{
 		return runtimeClasses + 1;
 	}
 
-	internal unsafe static CRuntimeClass* cgo()
+	internal unsafe static CRuntimeClass* GetDocumentClass()
 	{
 		return runtimeClasses + 2;
 	}
 
-	internal unsafe static CRuntimeClass* cgw()
+	internal unsafe static CRuntimeClass* GetAcUiDialogClass()
 	{
 		return runtimeClasses + 3;
 	}
 
-	internal unsafe static CRuntimeClass* ccj()
+	internal unsafe static CRuntimeClass* GetViewClass()
 	{
 		return runtimeClasses + 4;
 	}
 
-	internal static double bzv(long hWnd)
+	internal static double GetDpiScaleX(long hWnd)
 	{
 		using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
 		{
@@ -400,7 +391,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static double bzw(long hWnd)
+	internal static double GetDpiScaleY(long hWnd)
 	{
 		using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
 		{
@@ -450,7 +441,7 @@ internal partial class Module1
 	}
 
 	// CMenu::Attach
-	internal unsafe static int cam(CMenu* menu, IntPtr hMenu)
+	internal unsafe static int AttachMenu(CMenu* menu, IntPtr hMenu)
 	{
 		menu->m_hMenu = hMenu;
 		return 1;
