@@ -46,7 +46,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void LongTransactionReactorDefault(AcApLongTransactionReactor* reactor, AcDbLongTransaction* transaction, ae* data)
+	internal unsafe static void LongTransactionReactorDefault(AcApLongTransactionReactor* reactor, AcDbLongTransaction* transaction, AcDbObjectIdArray* data)
 	{
 	}
 
@@ -68,17 +68,17 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseEditorReactor(CDataViewEditorReactor* reactor)
 	{
-		byg((AcEditorReactor*)reactor);
+		ReleaseAcEditorReactor((AcEditorReactor*)reactor);
 	}
 
 	internal unsafe static void ReleaseDocManReactor(CDataViewDocManReactor* reactor)
 	{
-		bzu((AcApDocManagerReactor*)reactor);
+		ReleaseAcDocManagerReactor((AcApDocManagerReactor*)reactor);
 	}
 
 	internal unsafe static void ReleaseLongTransactionReactor(CDataViewLongTransactionReactor* reactor)
 	{
-		byv((AcApLongTransactionReactor*)reactor);
+		ReleaseAcLongTransactionReactor((AcApLongTransactionReactor*)reactor);
 	}
 
 	internal unsafe static AFX_MSGMAP* GetDataViewMessageMap(CConDataView* view)
@@ -376,7 +376,7 @@ internal partial class Module1
 
 	internal unsafe static void ReleaseComboColor(CComboColor* combo)
 	{
-		caj((CAcUiComboBox*)combo);
+		ReleaseAcUiComboBox((CAcUiComboBox*)combo);
 	}
 
 	internal static void ThrowLastError()
@@ -1139,7 +1139,7 @@ internal partial class Module1
 
 	internal unsafe static void SortDialogDoDataExchange(CColumnSortDlg* dialog, CDataExchange* pDX)
 	{
-		chb((CAcUiDialog*)dialog, pDX);
+		DoDataExchange((CAcUiDialog*)dialog, pDX);
 	}
 
 	internal unsafe static AFX_MSGMAP* GetSortDialogMessageMap(CColumnSortDlg* dialog)
@@ -1228,14 +1228,14 @@ internal partial class Module1
 
 	internal unsafe static long SortDialogOnMessage(CColumnSortDlg* dialog, ulong wParam, long lParam)
 	{
-		cgy((CAcUiDialog*)dialog);
-		// This always returns 1 after cgy runs.
+		ShowDialogHelp((CAcUiDialog*)dialog);
+		// This always returns 1 after ShowDialogHelp runs.
 		return 1L;
 	}
 
 	internal unsafe static void SortDialogOnCommand(CColumnSortDlg* dialog)
 	{
-		cgy((CAcUiDialog*)dialog);
+		ShowDialogHelp((CAcUiDialog*)dialog);
 	}
 
 	internal unsafe static CRuntimeClass* GetSortDialogBaseClassAlt()

@@ -33,8 +33,7 @@ internal struct AcEditorReactor
 {
 }
 
-// An array of object ids.
-internal struct ae
+internal struct AcDbObjectIdArray
 {
 }
 
@@ -56,24 +55,24 @@ internal struct CAcUiComboBox
 internal partial class Module1
 {
 	// The reactor and combo base destructors free nothing more.
-	internal unsafe static void byg(AcEditorReactor* reactor)
+	internal unsafe static void ReleaseAcEditorReactor(AcEditorReactor* reactor)
 	{
 	}
 
-	internal unsafe static void bzu(AcApDocManagerReactor* reactor)
+	internal unsafe static void ReleaseAcDocManagerReactor(AcApDocManagerReactor* reactor)
 	{
 	}
 
-	internal unsafe static void byv(AcApLongTransactionReactor* reactor)
+	internal unsafe static void ReleaseAcLongTransactionReactor(AcApLongTransactionReactor* reactor)
 	{
 	}
 
-	internal unsafe static void caj(CAcUiComboBox* combo)
+	internal unsafe static void ReleaseAcUiComboBox(CAcUiComboBox* combo)
 	{
 	}
 
 	// CAcUiDialog::DoDataExchange: the base has no controls to exchange.
-	internal unsafe static void chb(CAcUiDialog* dialog, CDataExchange* pDX)
+	internal unsafe static void DoDataExchange(CAcUiDialog* dialog, CDataExchange* pDX)
 	{
 	}
 
@@ -84,7 +83,7 @@ internal partial class Module1
 	}
 
 	// CAcUiDialog's help: the dialog's caption is its topic.
-	internal unsafe static void cgy(CAcUiDialog* dialog)
+	internal unsafe static void ShowDialogHelp(CAcUiDialog* dialog)
 	{
 		acedHelp(GetControl((CWnd*)dialog).Text);
 	}
