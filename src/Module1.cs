@@ -127,17 +127,13 @@ internal partial class Module1
 	{
 		// The handle's first 8 bytes hold a GCHandle converted to an integer. Reading it back
 		// gives the managed helper object it keeps alive.
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		return (Microsoft.VisualC.MFC.CWinFormsEventsHelper)gchandle.Target;
+		return (Microsoft.VisualC.MFC.CWinFormsEventsHelper)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static Microsoft.VisualC.MFC.CWinFormsEventsHelper GetEventsHelperConst(cw* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		return (Microsoft.VisualC.MFC.CWinFormsEventsHelper)gchandle.Target;
+		return (Microsoft.VisualC.MFC.CWinFormsEventsHelper)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
 
 	internal unsafe static void ObjectDefault(CObject* obj)
@@ -147,7 +143,7 @@ internal partial class Module1
 	internal unsafe static int LoadMenuResource(CMenu* menu, uint nIDResource)
 	{
 		// Only the low 16 bits of the id are kept, as integer resource ids require.
-		long num = (long)((ulong)((ushort)nIDResource));
+		long num = (ushort)nIDResource;
 		return AttachMenu(menu, LoadMenuW(AfxFindResourceHandle(num, 4L), num));
 	}
 
@@ -437,9 +433,7 @@ internal partial class Module1
 	{
 		// The slot is zeroed after Free so that no later read or free can reuse a handle that has
 		// already been released.
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		gchandle.Free();
+		((GCHandle)new IntPtr(*(long*)handle)).Free();
 		*(long*)handle = 0L;
 	}
 
@@ -449,8 +443,7 @@ internal partial class Module1
 	{
 		// The handle is allocated with a null target and filled in later through SetDelegateProxy.
 		// Until then, GetDelegateProxy returns null.
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)handle = (long)intPtr.ToPointer();
+		*(long*)handle = (long)(IntPtr)GCHandle.Alloc(null);
 		return handle;
 	}
 
@@ -458,26 +451,20 @@ internal partial class Module1
 	[SecurityCritical]
 	internal unsafe static void FreeGCHandle(cv* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		gchandle.Free();
+		((GCHandle)new IntPtr(*(long*)handle)).Free();
 		*(long*)handle = 0L;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static CConRowsView.delegate_proxy_type GetDelegateProxy(cy* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		return (CConRowsView.delegate_proxy_type)gchandle.Target;
+		return (CConRowsView.delegate_proxy_type)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
 
 	[SecuritySafeCritical]
 	internal unsafe static CConRowsView.delegate_proxy_type GetDelegateProxyConst(cy* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		return (CConRowsView.delegate_proxy_type)gchandle.Target;
+		return (CConRowsView.delegate_proxy_type)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
 
 	[SecurityCritical]
@@ -486,8 +473,7 @@ internal partial class Module1
 	{
 		// Only the target is replaced. The same GCHandle stays in the slot, so the slot must have
 		// been set up by AllocGCHandle first.
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(long*)handle);
 		gchandle.Target = t;
 		return handle;
 	}
@@ -496,9 +482,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static void FreeGCHandle(cy* handle)
 	{
-		IntPtr intPtr = new IntPtr(*(long*)handle);
-		GCHandle gchandle = (GCHandle)intPtr;
-		gchandle.Free();
+		((GCHandle)new IntPtr(*(long*)handle)).Free();
 		*(long*)handle = 0L;
 	}
 
@@ -506,8 +490,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static cy* AllocGCHandle(cy* handle)
 	{
-		IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-		*(long*)handle = (long)intPtr.ToPointer();
+		*(long*)handle = (long)(IntPtr)GCHandle.Alloc(null);
 		return handle;
 	}
 
@@ -517,7 +500,7 @@ internal partial class Module1
 		// a separate allocation.
 		if (pBuff != pszFixedBuffer)
 		{
-			free((void*)pBuff);
+			free(pBuff);
 		}
 	}
 
@@ -563,11 +546,11 @@ internal partial class Module1
 			// MemMoveSafe's memmove.
 			if (bSameBuffer)
 			{
-				MemMoveSafe((void*)pDest, (ulong)((long)nBufLen * 8L), (void*)pSource, (ulong)((long)nCount * 8L));
+				MemMoveSafe(pDest, (ulong)(nBufLen * 8L), pSource, (ulong)(nCount * 8L));
 			}
 			else
 			{
-				memcpy_s((void*)pDest, (ulong)((long)nBufLen * 8L), (void*)pSource, (ulong)((long)nCount * 8L));
+				memcpy_s(pDest, (ulong)(nBufLen * 8L), pSource, (ulong)(nCount * 8L));
 			}
 		}
 	}
@@ -599,17 +582,15 @@ internal partial class Module1
 
 	internal static void ComputeScaledWidth()
 	{
-		double num = GetDpiScaleX(0L);
 		// The base width of 400 is scaled by the factor from GetDpiScaleX and rounded. For example, a
 		// factor of 1.5 gives 600.
-		Module1.aqd = (int)round(num * 400.0);
+		aqd = (int)round(GetDpiScaleX(0L) * 400.0);
 	}
 
 	internal static void ComputeScaledHeight()
 	{
-		double num = GetDpiScaleY(0L);
 		// The base height of 310 is scaled the same way. For example, a factor of 1.5 gives 465.
-		Module1.apy = (int)round(num * 310.0);
+		apy = (int)round(GetDpiScaleY(0L) * 310.0);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -663,11 +644,9 @@ internal partial class Module1
 			break;
 		case CConDataView.eSelectType.Range:
 			bph(view, szRange, nActualRowsSelected);
-			result = bpj(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
-			return result;
+			return bpj(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
 		case CConDataView.eSelectType.Find:
-			result = bpj(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
-			return result;
+			return bpj(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
 		default:
 			return false;
 		}
@@ -1082,11 +1061,11 @@ internal partial class Module1
 			DataGridViewCellStyle markedRowStyle = conDataGridView.MarkedRowStyle;
 			// nRGB is read with red in the low byte, then green, then blue. For example, 0x0000FF
 			// gives (255, 0, 0).
-			Color color = Color.FromArgb((int)((byte)nRGB), (int)((byte)((ushort)nRGB >> 8)), (int)((byte)(nRGB >> 16)));
+			Color color = Color.FromArgb((byte)nRGB, (byte)(nRGB >> 8), (byte)(nRGB >> 16));
 			// The selection colour is the bitwise inverse, so marked rows stay distinct when
 			// selected. 0x0000FF gives (0, 255, 255).
 			int num = ~nRGB;
-			Color selectionBackColor = Color.FromArgb((int)((byte)num), (int)((byte)((ushort)num >> 8)), (int)((byte)(num >> 16)));
+			Color selectionBackColor = Color.FromArgb((byte)num, (byte)(num >> 8), (byte)(num >> 16));
 			if (markedRowStyle == null)
 			{
 				DataGridViewCellStyle markedRowStyle2 = new DataGridViewCellStyle();
