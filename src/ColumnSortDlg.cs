@@ -20,11 +20,11 @@ internal partial class Module1
 {
 	private unsafe static AFX_MSGMAP* sortDialogMap;
 
-	internal unsafe static AFX_MSGMAP* bsm()
+	internal unsafe static AFX_MSGMAP* SortDialogMessageMap()
 	{
 		if (sortDialogMap == null)
 		{
-			sortDialogMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(1u, 0u, 0u, (delegate*<CColumnSortDlg*, tagCREATESTRUCTW*, int>)&SortDialogOnCreate), new AFX_MSGMAP_ENTRY(272u, 0u, 0u, (delegate*<CColumnSortDlg*, void>)&SortDialogOnInitDialog), new AFX_MSGMAP_ENTRY(273u, 1u, 26177u, (delegate*<CColumnSortDlg*, void>)&SortGroup1), new AFX_MSGMAP_ENTRY(273u, 1u, 26180u, (delegate*<CColumnSortDlg*, void>)&SortGroup2), new AFX_MSGMAP_ENTRY(273u, 1u, 26183u, (delegate*<CColumnSortDlg*, void>)&SortGroup3), new AFX_MSGMAP_ENTRY(273u, 1u, 26186u, (delegate*<CColumnSortDlg*, void>)&SortGroup4), new AFX_MSGMAP_ENTRY(273u, 1u, 26189u, (delegate*<CColumnSortDlg*, void>)&SortGroup5), new AFX_MSGMAP_ENTRY(273u, 0u, 9u, (delegate*<CColumnSortDlg*, void>)&SortDialogOnCommand), new AFX_MSGMAP_ENTRY(865u, 0u, 0u, (delegate*<CColumnSortDlg*, ulong, long, long>)&SortDialogOnMessage));
+			sortDialogMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(1u, 0u, 0u, (delegate*<CColumnSortDlg*, tagCREATESTRUCTW*, int>)&SortDialogOnCreate), new AFX_MSGMAP_ENTRY(272u, 0u, 0u, (delegate*<CColumnSortDlg*, void>)&SortDialogOnInitDialog), new AFX_MSGMAP_ENTRY(273u, 1u, 26177u, (delegate*<CColumnSortDlg*, void>)&SortGroup1), new AFX_MSGMAP_ENTRY(273u, 1u, 26180u, (delegate*<CColumnSortDlg*, void>)&SortGroup2), new AFX_MSGMAP_ENTRY(273u, 1u, 26183u, (delegate*<CColumnSortDlg*, void>)&SortGroup3), new AFX_MSGMAP_ENTRY(273u, 1u, 26186u, (delegate*<CColumnSortDlg*, void>)&SortGroup4), new AFX_MSGMAP_ENTRY(273u, 1u, 26189u, (delegate*<CColumnSortDlg*, void>)&SortGroup5), new AFX_MSGMAP_ENTRY(273u, 0u, 9u, (delegate*<CColumnSortDlg*, void>)&SortDialogOnHelp), new AFX_MSGMAP_ENTRY(865u, 0u, 0u, (delegate*<CColumnSortDlg*, ulong, long, long>)&SortDialogOnCommandHelp));
 		}
 		return sortDialogMap;
 	}
@@ -37,18 +37,18 @@ internal partial class Module1
 		{
 			ComboBox combo = (ComboBox)GetControl(GetDlgItem((CWnd*)dialog, 26174 + 3 * g));
 			combo.Items.Add("");
-			foreach (DataGridViewColumn column in bbn(dialog->m_pView).Columns)
+			foreach (DataGridViewColumn column in GetGrid(dialog->m_pView).Columns)
 			{
 				combo.Items.Add(column.DataPropertyName);
 			}
 			combo.SelectedIndex = 0;
 			((RadioButton)GetControl(GetDlgItem((CWnd*)dialog, 26175 + 3 * g))).Checked = true;
 		}
-		bsp(dialog, 26192u);
+		UpdateSortGroups(dialog, 26192u);
 	}
 
 	// A group holding a column enables the next; an empty one disables every group after it.
-	internal unsafe static void bsp(CColumnSortDlg* dialog, uint nID)
+	internal unsafe static void UpdateSortGroups(CColumnSortDlg* dialog, uint nID)
 	{
 		if (((ComboBox)GetControl(GetDlgItem((CWnd*)dialog, 26174 + 3 * (int)(nID - 26191u)))).SelectedIndex > 0)
 		{
@@ -61,7 +61,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static AFX_MSGMAP* btf()
+	internal unsafe static AFX_MSGMAP* ProgressDialogMessageMap()
 	{
 		return MakeMessageMap();
 	}

@@ -38,11 +38,11 @@ internal struct CDataViewLongTransactionReactor
 
 internal partial class Module1
 {
-	internal static int aqd;
+	internal static int scaledWidth;
 
-	internal static int apy;
+	internal static int scaledHeight;
 
-	// What the start made, released by bao at exit.
+	// What the start made, released by ReleaseDataView at exit.
 	internal unsafe static CConDataView* dataView;
 
 	internal unsafe static CConRowsFrame* rowsFrame;
@@ -69,7 +69,7 @@ internal partial class Module1
 		rowsView = (CConRowsView*)@new((ulong)sizeof(CConRowsView));
 		rowsDoc = (CConRowsDoc*)@new((ulong)sizeof(CConRowsDoc));
 		Panel bar = new Panel();
-		bar.Size = new Size(aqd, apy);
+		bar.Size = new Size(scaledWidth, scaledHeight);
 		bar.Visible = false;
 		Panel frame = new Panel();
 		frame.Dock = DockStyle.Fill;
@@ -81,21 +81,21 @@ internal partial class Module1
 		GetControl((CWnd*)acedGetAcadFrame()).Controls.Add(bar);
 		bar.Controls.Add(frame);
 		frame.Controls.Add(grid);
-		RowsDocCheck(rowsDoc);
+		RowsDocOnNewDocument(rowsDoc);
 		*(long*)(&rowsDoc->m_table) = (long)(IntPtr)GCHandle.Alloc(table);
 		((CView*)rowsView)->m_pDocument = (CDocument*)rowsDoc;
 		AllocGCHandle(&rowsView->m_delegate_map_proxy);
 		SetDelegateProxy(&rowsView->m_delegate_map_proxy, new CConRowsView.delegate_proxy_type(rowsView));
 		grid.DefaultAction += GetDelegateProxy(&rowsView->m_delegate_map_proxy).OnGridDefaultAction;
-		blz(rowsView, false);
-		bmh(rowsView, false);
+		SetRowsEditable(rowsView, false);
+		SetRowsAddable(rowsView, false);
 		RowsViewOnUpdate(rowsView, null, 0L, null);
 		ShowDataViewBar(dataView);
 		return rowsView;
 	}
 
 	// The exit routine that RegisterExitHandler registers.
-	internal unsafe static void bao()
+	internal unsafe static void ReleaseDataView()
 	{
 		ReleaseRowsDoc(rowsDoc);
 		FreeGCHandle(&rowsDoc->m_table);
@@ -111,7 +111,7 @@ internal partial class Module1
 
 	private unsafe static AFX_MSGMAP* dataViewMap;
 
-	internal unsafe static AFX_MSGMAP* bcb()
+	internal unsafe static AFX_MSGMAP* DataViewMessageMap()
 	{
 		if (dataViewMap == null)
 		{
@@ -120,7 +120,7 @@ internal partial class Module1
 		return dataViewMap;
 	}
 
-	internal unsafe static void bed(CConDataView* view)
+	internal unsafe static void ShowDataViewHelp(CConDataView* view)
 	{
 		acedHelp("data view");
 	}

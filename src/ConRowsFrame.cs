@@ -10,7 +10,7 @@ internal partial class Module1
 {
 	private unsafe static AFX_MSGMAP* rowsFrameMap;
 
-	internal unsafe static AFX_MSGMAP* bmy()
+	internal unsafe static AFX_MSGMAP* RowsFrameMessageMap()
 	{
 		if (rowsFrameMap == null)
 		{
@@ -19,14 +19,14 @@ internal partial class Module1
 		return rowsFrameMap;
 	}
 
-	internal unsafe static void bom(CConRowsFrame* frame)
+	internal unsafe static void RowsFrameRedraw(CConRowsFrame* frame)
 	{
 		GetControl((CWnd*)frame).Refresh();
 	}
 
 	// Sort...: the column sort dialog for the frame's view; on OK the rows are sorted by the
 	// chosen groups' columns, in order, each ascending or descending.
-	internal unsafe static void bny(CConRowsFrame* frame)
+	internal unsafe static void RowsFrameSort(CConRowsFrame* frame)
 	{
 		CColumnSortDlg* dialog = (CColumnSortDlg*)@new((ulong)sizeof(CColumnSortDlg));
 		dialog->m_pView = (CConRowsView*)GetActiveView((CFrameWnd*)frame);
@@ -50,13 +50,13 @@ internal partial class Module1
 		delete(dialog);
 	}
 
-	internal unsafe static void bnz(CConRowsFrame* frame)
+	internal unsafe static void RowsFrameReload(CConRowsFrame* frame)
 	{
 		RowsViewOnUpdate((CConRowsView*)GetActiveView((CFrameWnd*)frame), null, 0L, null);
 	}
 
 	// Close: hides the data view bar that holds the frame.
-	internal unsafe static void boa(CConRowsFrame* frame)
+	internal unsafe static void RowsFrameClose(CConRowsFrame* frame)
 	{
 		ShowControlBar((CFrameWnd*)acedGetAcadFrame(), (CControlBar*)(IntPtr)GetControl((CWnd*)frame).Parent.Tag, 0, 0);
 	}

@@ -38,7 +38,7 @@ internal struct tagAlignOption
 
 internal partial class Module1
 {
-	internal unsafe static ConDataGridView bbn(CConRowsView* view)
+	internal unsafe static ConDataGridView GetGrid(CConRowsView* view)
 	{
 		if (*(long*)(&((CWnd*)view)->m_hWnd) == 0L)
 		{
@@ -49,11 +49,11 @@ internal partial class Module1
 
 	private unsafe static AFX_MSGMAP* rowsViewMap;
 
-	internal unsafe static AFX_MSGMAP* bey()
+	internal unsafe static AFX_MSGMAP* RowsViewMessageMap()
 	{
 		if (rowsViewMap == null)
 		{
-			rowsViewMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(123u, 0u, 0u, (delegate*<CConRowsView*, void>)&RowsViewOnContextMenu), Command(26201u, &FreezeColumns), Command(26202u, &UnfreezeColumns), Command(26203u, &HideSelectedColumns), Command(26204u, &ShowAllColumns), Command(26205u, &AlignLeft), Command(26206u, &AlignCenter), Command(26207u, &AlignRight), Command(26208u, &AlignDefault), Command(26209u, &RunDefaultAction), Command(26210u, &AddNewRow), Command(26211u, &EditCopy), Command(26212u, &EditCut), Command(26213u, &EditClear), Command(26214u, &EditEdit), Command(26215u, &ProcessSelectedColumn), Command(26216u, &ProcessSelectedColumnAlt), Command(26217u, &ForwardToFrame1), Command(26218u, &ForwardToFrame2), Command(26219u, &ForwardToFrame3), Command(26220u, &EnableOption1), Command(26221u, &EnableOption2), Command(26222u, &ApplyOption3));
+			rowsViewMap = MakeMessageMap(new AFX_MSGMAP_ENTRY(123u, 0u, 0u, (delegate*<CConRowsView*, void>)&RowsViewOnContextMenu), Command(26201u, &FreezeColumns), Command(26202u, &UnfreezeColumns), Command(26203u, &HideSelectedColumns), Command(26204u, &ShowAllColumns), Command(26205u, &AlignLeft), Command(26206u, &AlignCenter), Command(26207u, &AlignRight), Command(26208u, &AlignDefault), Command(26209u, &RunDefaultAction), Command(26210u, &AddNewRow), Command(26211u, &EditCopy), Command(26212u, &EditCut), Command(26213u, &EditClear), Command(26214u, &EditEdit), Command(26215u, &SortSelectedAscending), Command(26216u, &SortSelectedDescending), Command(26217u, &ShowSortDialog), Command(26218u, &RefreshRows), Command(26219u, &CloseDataView), Command(26220u, &AllowEditing), Command(26221u, &AllowAddingRows), Command(26222u, &SizeColumnsToFit));
 		}
 		return rowsViewMap;
 	}
@@ -74,23 +74,23 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void bfi(CConRowsView* view, tagAlignOption.Option option)
+	internal unsafe static void AlignColumns(CConRowsView* view, tagAlignOption.Option option)
 	{
 		DataGridViewContentAlignment[] alignments = { DataGridViewContentAlignment.MiddleLeft, DataGridViewContentAlignment.MiddleCenter, DataGridViewContentAlignment.MiddleRight, DataGridViewContentAlignment.NotSet };
-		foreach (DataGridViewColumn column in bbn(view).SelectedColumns)
+		foreach (DataGridViewColumn column in GetGrid(view).SelectedColumns)
 		{
 			column.DefaultCellStyle.Alignment = alignments[(int)option];
 		}
 	}
 
-	internal unsafe static void bga(CConRowsView* view)
+	internal unsafe static void SortAscending(CConRowsView* view)
 	{
-		SortRows(view, "[" + bbn(view).CurrentCell.OwningColumn.DataPropertyName + "] ASC");
+		SortRows(view, "[" + GetGrid(view).CurrentCell.OwningColumn.DataPropertyName + "] ASC");
 	}
 
-	internal unsafe static void bgc(CConRowsView* view)
+	internal unsafe static void SortDescending(CConRowsView* view)
 	{
-		SortRows(view, "[" + bbn(view).CurrentCell.OwningColumn.DataPropertyName + "] DESC");
+		SortRows(view, "[" + GetGrid(view).CurrentCell.OwningColumn.DataPropertyName + "] DESC");
 	}
 
 	// Sorts the rows of the view's document table by "[column] ASC" or DESC items, in order.
@@ -99,42 +99,42 @@ internal partial class Module1
 		GetRowsTable(view).DefaultView.Sort = sort;
 	}
 
-	internal unsafe static void bif(CConRowsView* view)
+	internal unsafe static void BindRows(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		conDataGridView.DataSource = null;
 		conDataGridView.DataSource = GetRowsTable(view);
 	}
 
-	internal unsafe static bool bjc(CConRowsView* view)
+	internal unsafe static bool CanEdit(CConRowsView* view)
 	{
-		return !bbn(view).ReadOnly;
+		return !GetGrid(view).ReadOnly;
 	}
 
-	internal unsafe static bool bjw(CConRowsView* view)
+	internal unsafe static bool DoDefaultAction(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
-		return bjc(view) && conDataGridView.CurrentCell != null && conDataGridView.BeginEdit(true);
+		ConDataGridView conDataGridView = GetGrid(view);
+		return CanEdit(view) && conDataGridView.CurrentCell != null && conDataGridView.BeginEdit(true);
 	}
 
-	internal unsafe static void blz(CConRowsView* view, bool b)
+	internal unsafe static void SetRowsEditable(CConRowsView* view, bool b)
 	{
-		bbn(view).ReadOnly = !b;
+		GetGrid(view).ReadOnly = !b;
 	}
 
-	internal unsafe static void bmh(CConRowsView* view, bool b)
+	internal unsafe static void SetRowsAddable(CConRowsView* view, bool b)
 	{
-		bbn(view).AllowUserToAddRows = b;
+		GetGrid(view).AllowUserToAddRows = b;
 	}
 
-	internal unsafe static void bmf(CConRowsView* view)
+	internal unsafe static void AutoSizeColumns(CConRowsView* view)
 	{
-		bbn(view).AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+		GetGrid(view).AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
 	}
 
-	internal unsafe static bool bup(CConRowsView* view, bool bCommit)
+	internal unsafe static bool EndEdit(CConRowsView* view, bool bCommit)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return false;
@@ -142,9 +142,9 @@ internal partial class Module1
 		return bCommit ? conDataGridView.EndEdit() : conDataGridView.CancelEdit();
 	}
 
-	internal unsafe static bool bpe(CConRowsView* view, char* szColumn)
+	internal unsafe static bool SelectColumnByName(CConRowsView* view, char* szColumn)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		string name = new string(szColumn);
 		foreach (DataGridViewColumn column in conDataGridView.Columns)
 		{
@@ -159,7 +159,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static void bph(CConRowsView* view, char* szRange, int* pCount)
+	internal unsafe static void SelectRowRanges(CConRowsView* view, char* szRange, int* pCount)
 	{
 		// Items are 1-based row numbers or ranges such as 4-5, comma-separated.
 		foreach (string item in new string(szRange).Split(','))
@@ -172,12 +172,12 @@ internal partial class Module1
 				SelectRowRange(view, RowFromUserIndex(view, start), RowFromUserIndex(view, finish), true);
 			}
 		}
-		*pCount = bbn(view).SelectedRows.Count;
+		*pCount = GetGrid(view).SelectedRows.Count;
 	}
 
-	internal unsafe static bool bpj(CConRowsView* view, char* szText, int* pCount, int nFindExact, int nFindAll)
+	internal unsafe static bool FindRows(CConRowsView* view, char* szText, int* pCount, int nFindExact, int nFindAll)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		string text = new string(szText);
 		List<int> rows = new List<int>();
 		int count = conDataGridView.RowCount;

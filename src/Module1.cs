@@ -31,7 +31,7 @@ internal partial class Module1
 
 	internal unsafe static void RegisterExitHandler()
 	{
-		_atexit_m(&bao);
+		_atexit_m(&ReleaseDataView);
 	}
 
 	internal unsafe static void RxObjectDefault(AcRxObject* obj)
@@ -83,7 +83,7 @@ internal partial class Module1
 
 	internal unsafe static AFX_MSGMAP* GetDataViewMessageMap(CConDataView* view)
 	{
-		return bcb();
+		return DataViewMessageMap();
 	}
 
 	internal unsafe static CRuntimeClass* GetDataViewBaseClass()
@@ -116,7 +116,7 @@ internal partial class Module1
 		// Alt, Shift or Ctrl. Returning 0 leaves other help requests to the caller.
 		if (GetKeyState(112) < 0 && GetKeyState(18) >= 0 && GetKeyState(16) >= 0 && GetKeyState(17) >= 0)
 		{
-			bed(view);
+			ShowDataViewHelp(view);
 			return 1;
 		}
 		return 0;
@@ -143,18 +143,18 @@ internal partial class Module1
 	internal unsafe static int LoadMenuResource(CMenu* menu, uint nIDResource)
 	{
 		// Only the low 16 bits of the id are kept, as integer resource ids require.
-		long num = (ushort)nIDResource;
-		return AttachMenu(menu, LoadMenuW(AfxFindResourceHandle(num, 4L), num));
+		long id = (ushort)nIDResource;
+		return AttachMenu(menu, LoadMenuW(AfxFindResourceHandle(id, 4L), id));
 	}
 
 	internal unsafe static AFX_MSGMAP* GetRowsViewMessageMap(CConRowsView* view)
 	{
-		return bey();
+		return RowsViewMessageMap();
 	}
 
 	internal unsafe static void FreezeColumns(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.OnFreezeColumns();
@@ -163,7 +163,7 @@ internal partial class Module1
 
 	internal unsafe static void UnfreezeColumns(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.OnUnFreezeColumns();
@@ -172,7 +172,7 @@ internal partial class Module1
 
 	internal unsafe static void HideSelectedColumns(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			foreach (DataGridViewColumn dataGridViewColumn in conDataGridView.SelectedColumns)
@@ -187,7 +187,7 @@ internal partial class Module1
 
 	internal unsafe static void ShowAllColumns(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			foreach (DataGridViewColumn dataGridViewColumn in conDataGridView.Columns)
@@ -202,41 +202,41 @@ internal partial class Module1
 
 	internal unsafe static void AlignLeft(CConRowsView* view)
 	{
-		bfi(view, tagAlignOption.Option.Left);
+		AlignColumns(view, tagAlignOption.Option.Left);
 	}
 
 	internal unsafe static void AlignCenter(CConRowsView* view)
 	{
-		bfi(view, tagAlignOption.Option.Center);
+		AlignColumns(view, tagAlignOption.Option.Center);
 	}
 
 	internal unsafe static void AlignRight(CConRowsView* view)
 	{
-		bfi(view, tagAlignOption.Option.Right);
+		AlignColumns(view, tagAlignOption.Option.Right);
 	}
 
 	internal unsafe static void AlignDefault(CConRowsView* view)
 	{
-		bfi(view, tagAlignOption.Option.Default);
+		AlignColumns(view, tagAlignOption.Option.Default);
 	}
 
 	internal unsafe static void RunDefaultAction(CConRowsView* view)
 	{
-		bjw(view);
+		DoDefaultAction(view);
 	}
 
 	internal unsafe static void AddNewRow(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		// This does nothing unless the grid allows added rows and has a new-row slot and a visible
-		// column. Editing starts only when bjc agrees and the current cell was moved.
+		// column. Editing starts only when CanEdit agrees and the current cell was moved.
 		if (conDataGridView != null && conDataGridView.AllowUserToAddRows)
 		{
 			int newRowIndex = conDataGridView.NewRowIndex;
 			if (newRowIndex >= 0)
 			{
 				int firstVisibleColumn = conDataGridView.FirstVisibleColumn;
-				if (firstVisibleColumn >= 0 && bjc(view) && conDataGridView.SetCurrentCellAndKeepSelection(firstVisibleColumn, newRowIndex, true))
+				if (firstVisibleColumn >= 0 && CanEdit(view) && conDataGridView.SetCurrentCellAndKeepSelection(firstVisibleColumn, newRowIndex, true))
 				{
 					conDataGridView.BeginEdit(selectAll: true);
 				}
@@ -246,7 +246,7 @@ internal partial class Module1
 
 	internal unsafe static void EditCopy(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.OnEditCopy();
@@ -255,7 +255,7 @@ internal partial class Module1
 
 	internal unsafe static void EditCut(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.OnEditCut();
@@ -264,7 +264,7 @@ internal partial class Module1
 
 	internal unsafe static void EditClear(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.OnEditClear();
@@ -273,16 +273,16 @@ internal partial class Module1
 
 	internal unsafe static void EditEdit(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.OnEditEdit();
 		}
 	}
 
-	internal unsafe static void ProcessSelectedColumn(CConRowsView* view)
+	internal unsafe static void SortSelectedAscending(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			int firstDisplaySelectedColumnIndex = conDataGridView.FirstDisplaySelectedColumnIndex;
@@ -292,8 +292,8 @@ internal partial class Module1
 				{
 					int rowIndex;
 					// With no current cell, row 0 is used. The current cell moves to the first
-					// displayed selected column before bga runs, and bga is skipped if that move
-					// fails.
+					// displayed selected column before SortAscending runs, and SortAscending is
+					// skipped if that move fails.
 					if (conDataGridView.CurrentCell == null)
 					{
 						rowIndex = 0;
@@ -304,16 +304,16 @@ internal partial class Module1
 					}
 					if (conDataGridView.SetCurrentCellAndKeepSelection(firstDisplaySelectedColumnIndex, rowIndex, true))
 					{
-						bga(view);
+						SortAscending(view);
 					}
 				}
 			}
 		}
 	}
 
-	internal unsafe static void ProcessSelectedColumnAlt(CConRowsView* view)
+	internal unsafe static void SortSelectedDescending(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			int firstDisplaySelectedColumnIndex = conDataGridView.FirstDisplaySelectedColumnIndex;
@@ -330,44 +330,44 @@ internal partial class Module1
 					{
 						rowIndex = conDataGridView.CurrentCell.RowIndex;
 					}
-					// Same as ProcessSelectedColumn, except that bgc runs after the move.
+					// Same as SortSelectedAscending, except that SortDescending runs after the move.
 					if (conDataGridView.SetCurrentCellAndKeepSelection(firstDisplaySelectedColumnIndex, rowIndex, true))
 					{
-						bgc(view);
+						SortDescending(view);
 					}
 				}
 			}
 		}
 	}
 
-	internal unsafe static void ForwardToFrame1(CConRowsView* view)
+	internal unsafe static void ShowSortDialog(CConRowsView* view)
 	{
-		bny((CConRowsFrame*)GetParentFrame((CWnd*)view));
+		RowsFrameSort((CConRowsFrame*)GetParentFrame((CWnd*)view));
 	}
 
-	internal unsafe static void ForwardToFrame2(CConRowsView* view)
+	internal unsafe static void RefreshRows(CConRowsView* view)
 	{
-		bnz((CConRowsFrame*)GetParentFrame((CWnd*)view));
+		RowsFrameReload((CConRowsFrame*)GetParentFrame((CWnd*)view));
 	}
 
-	internal unsafe static void ForwardToFrame3(CConRowsView* view)
+	internal unsafe static void CloseDataView(CConRowsView* view)
 	{
-		boa((CConRowsFrame*)GetParentFrame((CWnd*)view));
+		RowsFrameClose((CConRowsFrame*)GetParentFrame((CWnd*)view));
 	}
 
-	internal unsafe static void EnableOption1(CConRowsView* view)
+	internal unsafe static void AllowEditing(CConRowsView* view)
 	{
-		blz(view, true);
+		SetRowsEditable(view, true);
 	}
 
-	internal unsafe static void EnableOption2(CConRowsView* view)
+	internal unsafe static void AllowAddingRows(CConRowsView* view)
 	{
-		bmh(view, true);
+		SetRowsAddable(view, true);
 	}
 
-	internal unsafe static void ApplyOption3(CConRowsView* view)
+	internal unsafe static void SizeColumnsToFit(CConRowsView* view)
 	{
-		bmf(view);
+		AutoSizeColumns(view);
 	}
 
 	internal unsafe static void ReleaseComboColor(CComboColor* combo)
@@ -381,16 +381,16 @@ internal partial class Module1
 		// 0x80070000. For example, error 5 becomes 0x80070005. Zero and values that are already
 		// negative when read as int (already HRESULTs) pass through unchanged.
 		uint lastError = GetLastError();
-		uint num;
+		uint hr;
 		if ((int)lastError <= 0)
 		{
-			num = lastError;
+			hr = lastError;
 		}
 		else
 		{
-			num = (lastError & 65535U) | 2147942400U;
+			hr = (lastError & 65535U) | 2147942400U;
 		}
-		ThrowFromHResult((int)num);
+		ThrowFromHResult((int)hr);
 	}
 
 	internal unsafe static void WinFormsViewDraw(Microsoft.VisualC.MFC.CWinFormsView* view, CDC* pDC)
@@ -409,8 +409,8 @@ internal partial class Module1
 
 	internal unsafe static void RowsViewOnUpdate(CConRowsView* view, CView* pSender, long lHint, CObject* pHint)
 	{
-		bom((CConRowsFrame*)GetParentFrame((CWnd*)view));
-		bif(view);
+		RowsFrameRedraw((CConRowsFrame*)GetParentFrame((CWnd*)view));
+		BindRows(view);
 	}
 
 	internal unsafe static void RowsViewOnDraw(CConRowsView* view, CDC* pDC)
@@ -419,9 +419,9 @@ internal partial class Module1
 
 	internal unsafe static void OnGridDefaultAction(CConRowsView* view, object sender, HandledEventArgs e)
 	{
-		// An event that is already handled is left alone. It is marked handled only when bjw
-		// reports it acted.
-		if (!e.Handled && bjw(view))
+		// An event that is already handled is left alone. It is marked handled only when
+		// DoDefaultAction reports it acted.
+		if (!e.Handled && DoDefaultAction(view))
 		{
 			e.Handled = true;
 		}
@@ -557,7 +557,7 @@ internal partial class Module1
 
 	internal unsafe static AFX_MSGMAP* GetRowsFrameMessageMap(CConRowsFrame* frame)
 	{
-		return bmy();
+		return RowsFrameMessageMap();
 	}
 
 	internal unsafe static CRuntimeClass* GetRowsFrameBaseClass()
@@ -567,7 +567,7 @@ internal partial class Module1
 
 	internal unsafe static void RowsFrameRefresh(CConRowsFrame* frame, int value)
 	{
-		bom(frame);
+		RowsFrameRedraw(frame);
 	}
 
 	internal unsafe static long RowsFrameOnMessage(CConRowsFrame* frame, ulong wParam, long lParam)
@@ -584,22 +584,22 @@ internal partial class Module1
 	{
 		// The base width of 400 is scaled by the factor from GetDpiScaleX and rounded. For example, a
 		// factor of 1.5 gives 600.
-		aqd = (int)round(GetDpiScaleX(0L) * 400.0);
+		scaledWidth = (int)round(GetDpiScaleX(0L) * 400.0);
 	}
 
 	internal static void ComputeScaledHeight()
 	{
 		// The base height of 310 is scaled the same way. For example, a factor of 1.5 gives 465.
-		apy = (int)round(GetDpiScaleY(0L) * 310.0);
+		scaledHeight = (int)round(GetDpiScaleY(0L) * 310.0);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool SelectRows(CConRowsView* view, CConDataView.eSelectType eType, char* szRange, int* nActualRowsSelected, int nFindExact, int nFindAll)
 	{
-		// The selection runs only when bup allows it. Otherwise the result is false and the output
+		// The selection runs only when EndEdit allows it. Otherwise the result is false and the output
 		// count is left unchanged.
 		bool result = false;
-		if (bup(view, true))
+		if (EndEdit(view, true))
 		{
 			result = SelectRowsCore(view, eType, szRange, nActualRowsSelected, nFindExact, nFindAll);
 		}
@@ -643,10 +643,10 @@ internal partial class Module1
 			nRow = nCurrentRow - 1;
 			break;
 		case CConDataView.eSelectType.Range:
-			bph(view, szRange, nActualRowsSelected);
-			return bpj(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
+			SelectRowRanges(view, szRange, nActualRowsSelected);
+			return FindRows(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
 		case CConDataView.eSelectType.Find:
-			return bpj(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
+			return FindRows(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
 		default:
 			return false;
 		}
@@ -676,9 +676,9 @@ internal partial class Module1
 	internal unsafe static bool SelectColumn(CConRowsView* view, char* szColumn)
 	{
 		bool result = false;
-		if (bup(view, true))
+		if (EndEdit(view, true))
 		{
-			result = bpe(view, szColumn);
+			result = SelectColumnByName(view, szColumn);
 		}
 		return result;
 	}
@@ -717,7 +717,7 @@ internal partial class Module1
 		ReleaseDocument((CDocument*)document);
 	}
 
-	internal unsafe static int RowsDocCheck(CConRowsDoc* document)
+	internal unsafe static int RowsDocOnNewDocument(CConRowsDoc* document)
 	{
 		if (OnNewDocument((CDocument*)document) != 0)
 		{
@@ -731,7 +731,7 @@ internal partial class Module1
 	{
 		*nRow = -1;
 		*nCol = -1;
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return false;
@@ -750,7 +750,7 @@ internal partial class Module1
 	internal unsafe static bool SetCurrentCell(CConRowsView* view, int nRow, int nCol)
 	{
 		bool result = false;
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return false;
@@ -768,7 +768,7 @@ internal partial class Module1
 
 	internal unsafe static int GetFirstVisibleColumn(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return -1;
@@ -779,7 +779,7 @@ internal partial class Module1
 	internal unsafe static int GetCurrentColumn(CConRowsView* view)
 	{
 		int result = -1;
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return -1;
@@ -795,7 +795,7 @@ internal partial class Module1
 	internal unsafe static int GetCurrentRow(CConRowsView* view)
 	{
 		int result = -1;
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return -1;
@@ -810,7 +810,7 @@ internal partial class Module1
 
 	internal unsafe static void SetCurrentRow(CConRowsView* view, int row)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			int firstVisibleColumn = conDataGridView.FirstVisibleColumn;
@@ -820,7 +820,7 @@ internal partial class Module1
 
 	internal unsafe static void ScrollToRow(CConRowsView* view, int row)
 	{
-		DataGridView dataGridView = bbn(view);
+		DataGridView dataGridView = GetGrid(view);
 		// Out-of-range rows are ignored because the DataGridView setter throws for them.
 		if (dataGridView != null && row < dataGridView.RowCount && row >= 0)
 		{
@@ -830,7 +830,7 @@ internal partial class Module1
 
 	internal unsafe static int GetLastRow(CConRowsView* view)
 	{
-		DataGridView dataGridView = bbn(view);
+		DataGridView dataGridView = GetGrid(view);
 		int result;
 		if (dataGridView == null)
 		{
@@ -846,7 +846,7 @@ internal partial class Module1
 
 	internal unsafe static int GetNewRowIndex(CConRowsView* view)
 	{
-		DataGridView dataGridView = bbn(view);
+		DataGridView dataGridView = GetGrid(view);
 		if (dataGridView == null)
 		{
 			return -1;
@@ -860,7 +860,7 @@ internal partial class Module1
 
 	internal unsafe static int GetRowCount(CConRowsView* view)
 	{
-		DataGridView dataGridView = bbn(view);
+		DataGridView dataGridView = GetGrid(view);
 		int result;
 		if (dataGridView == null)
 		{
@@ -876,7 +876,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsValidRow(CConRowsView* view, int row)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return false;
@@ -886,7 +886,7 @@ internal partial class Module1
 
 	internal unsafe static int GetColumnCount(CConRowsView* view)
 	{
-		DataGridView dataGridView = bbn(view);
+		DataGridView dataGridView = GetGrid(view);
 		int result;
 		if (dataGridView == null)
 		{
@@ -901,7 +901,7 @@ internal partial class Module1
 
 	internal unsafe static int GetColumn(CConRowsView* view, int col)
 	{
-		if (bbn(view) != null)
+		if (GetGrid(view) != null)
 		{
 			// With a grid present, the index is returned as is and is not checked against
 			// ColumnCount.
@@ -913,7 +913,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsValidColumn(CConRowsView* view, int col)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return false;
@@ -923,7 +923,7 @@ internal partial class Module1
 
 	internal unsafe static void ClearSelection(CConRowsView* view)
 	{
-		DataGridView dataGridView = bbn(view);
+		DataGridView dataGridView = GetGrid(view);
 		if (dataGridView != null)
 		{
 			dataGridView.ClearSelection();
@@ -932,20 +932,20 @@ internal partial class Module1
 
 	internal unsafe static void SelectNextRow(CConRowsView* view, int nRow)
 	{
-		int num = 0;
-		DataGridView dataGridView = bbn(view);
+		int rowCount = 0;
+		DataGridView dataGridView = GetGrid(view);
 		if (dataGridView != null)
 		{
-			num = dataGridView.RowCount;
+			rowCount = dataGridView.RowCount;
 		}
 		// The row is clamped at the last row, so on the final row this reselects the same row.
 		// With zero rows, SelectRowRange rejects the index and nothing is selected.
-		if (nRow < num - 1)
+		if (nRow < rowCount - 1)
 		{
 			nRow++;
 		}
 		SelectRowRange(view, nRow, nRow, true);
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			int firstVisibleColumn = conDataGridView.FirstVisibleColumn;
@@ -955,7 +955,7 @@ internal partial class Module1
 
 	internal unsafe static void SelectRowRange(CConRowsView* view, int start, int finish, [MarshalAs(UnmanagedType.U1)] bool bSelect)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		// Both ends must be valid row indices, or the whole request is ignored.
 		if (conDataGridView != null && start >= 0 && start < conDataGridView.RowCount && finish >= 0 && finish < conDataGridView.RowCount)
 		{
@@ -965,7 +965,7 @@ internal partial class Module1
 
 	internal unsafe static void SelectAllRows(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			// The selection mode is set before SelectAll, so SelectAll works under row-header
@@ -980,7 +980,7 @@ internal partial class Module1
 		// User column numbers are 1-based display positions. For example, user column 3 is display
 		// index 2, which FromDispIndex maps back to a column index.
 		int nCol = nUCol - 1;
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		int result;
 		if (conDataGridView == null)
 		{
@@ -999,7 +999,7 @@ internal partial class Module1
 
 	internal unsafe static int ColumnToUserIndex(CConRowsView* view, int nCol)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return -1;
@@ -1015,23 +1015,23 @@ internal partial class Module1
 
 	internal unsafe static int RowFromUserIndex(CConRowsView* view, int nURow)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return -1;
 		}
 		// User row numbers are 1-based. 0 or any number past RowCount gives -1.
-		int num = nURow - 1;
-		if (num >= 0 && num < conDataGridView.RowCount)
+		int nRow = nURow - 1;
+		if (nRow >= 0 && nRow < conDataGridView.RowCount)
 		{
-			return num;
+			return nRow;
 		}
 		return -1;
 	}
 
 	internal unsafe static int RowToUserIndex(CConRowsView* view, int nRow)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return -1;
@@ -1045,7 +1045,7 @@ internal partial class Module1
 
 	internal unsafe static int GetMarkedRowCount(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView == null)
 		{
 			return 0;
@@ -1055,7 +1055,7 @@ internal partial class Module1
 
 	internal unsafe static void SetMarkedRowColor(CConRowsView* view, int nRGB)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			DataGridViewCellStyle markedRowStyle = conDataGridView.MarkedRowStyle;
@@ -1064,14 +1064,14 @@ internal partial class Module1
 			Color color = Color.FromArgb((byte)nRGB, (byte)(nRGB >> 8), (byte)(nRGB >> 16));
 			// The selection colour is the bitwise inverse, so marked rows stay distinct when
 			// selected. 0x0000FF gives (0, 255, 255).
-			int num = ~nRGB;
-			Color selectionBackColor = Color.FromArgb((byte)num, (byte)(num >> 8), (byte)(num >> 16));
+			int nInverseRGB = ~nRGB;
+			Color selectionBackColor = Color.FromArgb((byte)nInverseRGB, (byte)(nInverseRGB >> 8), (byte)(nInverseRGB >> 16));
 			if (markedRowStyle == null)
 			{
-				DataGridViewCellStyle markedRowStyle2 = new DataGridViewCellStyle();
-				markedRowStyle2.BackColor = color;
-				markedRowStyle2.SelectionBackColor = selectionBackColor;
-				conDataGridView.MarkedRowStyle = markedRowStyle2;
+				DataGridViewCellStyle newStyle = new DataGridViewCellStyle();
+				newStyle.BackColor = color;
+				newStyle.SelectionBackColor = selectionBackColor;
+				conDataGridView.MarkedRowStyle = newStyle;
 			}
 			else if (markedRowStyle.BackColor != color)
 			{
@@ -1084,7 +1084,7 @@ internal partial class Module1
 
 	internal unsafe static void AddMarkedRow(CConRowsView* view, int row)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.AddMarkedRow(row);
@@ -1093,7 +1093,7 @@ internal partial class Module1
 
 	internal unsafe static void ClearMarkedRows(CConRowsView* view)
 	{
-		ConDataGridView conDataGridView = bbn(view);
+		ConDataGridView conDataGridView = GetGrid(view);
 		if (conDataGridView != null)
 		{
 			conDataGridView.ClearMarkedRows();
@@ -1123,7 +1123,7 @@ internal partial class Module1
 
 	internal unsafe static AFX_MSGMAP* GetSortDialogMessageMap(CColumnSortDlg* dialog)
 	{
-		return bsm();
+		return SortDialogMessageMap();
 	}
 
 	internal unsafe static void EnableSortGroup(CColumnSortDlg* dialog, uint nID, int bEnable)
@@ -1182,37 +1182,37 @@ internal partial class Module1
 
 	internal unsafe static void SortGroup1(CColumnSortDlg* dialog)
 	{
-		bsp(dialog, 26192u);
+		UpdateSortGroups(dialog, 26192u);
 	}
 
 	internal unsafe static void SortGroup2(CColumnSortDlg* dialog)
 	{
-		bsp(dialog, 26193u);
+		UpdateSortGroups(dialog, 26193u);
 	}
 
 	internal unsafe static void SortGroup3(CColumnSortDlg* dialog)
 	{
-		bsp(dialog, 26194u);
+		UpdateSortGroups(dialog, 26194u);
 	}
 
 	internal unsafe static void SortGroup4(CColumnSortDlg* dialog)
 	{
-		bsp(dialog, 26195u);
+		UpdateSortGroups(dialog, 26195u);
 	}
 
 	internal unsafe static void SortGroup5(CColumnSortDlg* dialog)
 	{
-		bsp(dialog, 26196u);
+		UpdateSortGroups(dialog, 26196u);
 	}
 
-	internal unsafe static long SortDialogOnMessage(CColumnSortDlg* dialog, ulong wParam, long lParam)
+	internal unsafe static long SortDialogOnCommandHelp(CColumnSortDlg* dialog, ulong wParam, long lParam)
 	{
 		ShowDialogHelp((CAcUiDialog*)dialog);
 		// This always returns 1 after ShowDialogHelp runs.
 		return 1L;
 	}
 
-	internal unsafe static void SortDialogOnCommand(CColumnSortDlg* dialog)
+	internal unsafe static void SortDialogOnHelp(CColumnSortDlg* dialog)
 	{
 		ShowDialogHelp((CAcUiDialog*)dialog);
 	}
@@ -1224,6 +1224,6 @@ internal partial class Module1
 
 	internal unsafe static AFX_MSGMAP* GetProgressDialogMessageMap(CProgressDlg* dialog)
 	{
-		return btf();
+		return ProgressDialogMessageMap();
 	}
 }

@@ -215,7 +215,7 @@ internal partial class Module1
 			SendMessage((CWnd*)view, 273u, (uint)item.Tag, 0L);
 			break;
 		}
-		ConDataGridView grid = bbn(view);
+		ConDataGridView grid = GetGrid(view);
 		int column;
 		GetCurrentCell(view, &row, &column);
 		string rows = string.Join(",", grid.Rows.Cast<DataGridViewRow>().Where(r => r.Selected).Select(r => r.Index + 1));

@@ -26,7 +26,7 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			SelectColumn(view, "City");
 			Module1.FreezeColumns(view);
 			Assert.Equal(new[] { true, true, false }, grid.Columns.Cast<DataGridViewColumn>().Select(column => column.Frozen));
@@ -41,7 +41,7 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			SelectColumn(view, "City");
 			Module1.HideSelectedColumns(view);
 			Assert.False(grid.Columns[1].Visible);
@@ -57,7 +57,7 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			DataGridViewCellStyle style = Module1.bbn(view).Columns[2].DefaultCellStyle;
+			DataGridViewCellStyle style = Module1.GetGrid(view).Columns[2].DefaultCellStyle;
 			SelectColumn(view, "Code");
 			Module1.AlignLeft(view);
 			Assert.Equal(DataGridViewContentAlignment.MiddleLeft, style.Alignment);
@@ -76,12 +76,12 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			SelectColumn(view, "Code");
-			Module1.ProcessSelectedColumn(view);
+			Module1.SortSelectedAscending(view);
 			Assert.Equal("Bob,Dana,Ann,Ed,Carl", Column(grid, 0));
 			SelectColumn(view, "Code");
-			Module1.ProcessSelectedColumnAlt(view);
+			Module1.SortSelectedDescending(view);
 			Assert.Equal("Carl,Ed,Ann,Dana,Bob", Column(grid, 0));
 		});
 	}
@@ -92,11 +92,11 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			Module1.AddNewRow(view);
 			Assert.False(grid.IsCurrentCellInEditMode);
-			Module1.EnableOption1(view);
-			Module1.EnableOption2(view);
+			Module1.AllowEditing(view);
+			Module1.AllowAddingRows(view);
 			Module1.AddNewRow(view);
 			Assert.True(grid.IsCurrentCellInEditMode);
 			Assert.Equal(grid.NewRowIndex, grid.CurrentCellAddress.Y);
@@ -109,8 +109,8 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
-			Module1.EnableOption1(view);
+			ConDataGridView grid = Module1.GetGrid(view);
+			Module1.AllowEditing(view);
 			Module1.SelectRowRange(view, 1, 1, true);
 			Module1.EditCopy(view);
 			Assert.Contains("Bob\tRome\t1", Clipboard.GetText());
@@ -132,7 +132,7 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			bool handled = false;
 			grid.DefaultAction += (sender, e) => handled = e.Handled;
 			MethodInfo doubleClick = typeof(DataGridView).GetMethod("OnCellDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -140,7 +140,7 @@ public unsafe class CommandTests
 			Module1.RunDefaultAction(view);
 			Assert.False(handled);
 			Assert.False(grid.IsCurrentCellInEditMode);
-			Module1.EnableOption1(view);
+			Module1.AllowEditing(view);
 			Module1.SetCurrentCell(view, 2, 1);
 			doubleClick.Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, 2) });
 			Assert.True(handled);
@@ -154,9 +154,9 @@ public unsafe class CommandTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			grid.Columns[0].Width = 5;
-			Module1.ApplyOption3(view);
+			Module1.SizeColumnsToFit(view);
 			Assert.True(grid.Columns[0].Width > 5);
 		});
 	}

@@ -37,7 +37,7 @@ public unsafe class HostTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			CMenu menu;
 			Module1.LoadMenuResource(&menu, 26200u);
 			ToolStripItemCollection items = ((ContextMenuStrip)((GCHandle)menu.m_hMenu).Target).Items;
@@ -48,7 +48,7 @@ public unsafe class HostTests
 			Module1.SendMessage((CWnd*)view, 273u, (uint)items[2].Tag, 0L);
 			Assert.False(grid.Columns[1].Visible);
 			Module1.SendMessage((CWnd*)view, 273u, 26218UL, 0L);
-			Assert.True(Module1.bbn(view).Columns[1].Visible);
+			Assert.True(Module1.GetGrid(view).Columns[1].Visible);
 			Module1.SendMessage((CWnd*)view, 273u, 26219UL, 0L);
 			Assert.False(Module1.GetControl((CWnd*)Module1.dataView).Visible);
 		});
@@ -82,7 +82,7 @@ public unsafe class HostTests
 			}));
 			Module1.SendMessage((CWnd*)view, 273u, 26217UL, 0L);
 			Assert.Equal("Sizable 10 11 00 10 ", enabled);
-			Assert.Equal("Dana,Carl,Ann,Ed,Bob", string.Join(",", Module1.bbn(view).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value)));
+			Assert.Equal("Dana,Carl,Ann,Ed,Bob", string.Join(",", Module1.GetGrid(view).Rows.Cast<DataGridViewRow>().Select(row => row.Cells[0].Value)));
 		});
 	}
 }

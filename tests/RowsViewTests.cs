@@ -28,7 +28,7 @@ public unsafe class RowsViewTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			grid.CurrentCell = null;
 			Assert.Equal(1, Select(view, SelectType.Next));
 			Assert.Equal("0", Selected(grid));
@@ -55,7 +55,7 @@ public unsafe class RowsViewTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			Assert.Equal(3, Select(view, SelectType.Range, "2,4-5"));
 			Assert.Equal("1,3,4", Selected(grid));
 			Assert.Equal(-1, Select(view, SelectType.Range, "6,x"));
@@ -75,7 +75,7 @@ public unsafe class RowsViewTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			fixed (char* city = "CITY", unknown = "Country")
 			{
 				Assert.True(Module1.SelectColumn(view, city));
@@ -91,7 +91,7 @@ public unsafe class RowsViewTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			Module1.SelectRowRange(view, 1, 2, true);
 			Assert.True(Module1.SetCurrentCell(view, 3, 1));
 			Assert.Equal("1,2", Selected(grid));
@@ -113,7 +113,7 @@ public unsafe class RowsViewTests
 		{
 			CConRowsView* view = Ui.Open();
 			// Mono moves Code one place forward only, not to the front.
-			Module1.bbn(view).Columns[2].DisplayIndex = 0;
+			Module1.GetGrid(view).Columns[2].DisplayIndex = 0;
 			Assert.NotEqual(3, Module1.ColumnToUserIndex(view, 2));
 			for (int column = 0; column < 3; column++)
 			{
@@ -133,7 +133,7 @@ public unsafe class RowsViewTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			Module1.SetMarkedRowColor(view, 0x0000FF);
 			Module1.AddMarkedRow(view, 1);
 			Module1.AddMarkedRow(view, 3);

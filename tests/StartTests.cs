@@ -11,7 +11,7 @@ public unsafe class StartTests
 		Ui.Run(() =>
 		{
 			CConRowsView* view = Ui.Open();
-			ConDataGridView grid = Module1.bbn(view);
+			ConDataGridView grid = Module1.GetGrid(view);
 			Assert.Equal(5, grid.RowCount);
 			Assert.Equal(3, grid.ColumnCount);
 			Assert.Equal("Rome", grid.Rows[1].Cells[1].Value);
@@ -20,7 +20,7 @@ public unsafe class StartTests
 			Assert.Equal("Ed", Module1.GetRowsTable(view).Rows[4][0]);
 			Control bar = Module1.GetControl((CWnd*)Module1.dataView);
 			Assert.True(bar.Visible);
-			Assert.Equal(new Size(Module1.aqd, Module1.apy), bar.Size);
+			Assert.Equal(new Size(Module1.scaledWidth, Module1.scaledHeight), bar.Size);
 		});
 	}
 }
