@@ -7,7 +7,7 @@ using ConDataGrid;
 internal unsafe struct CConRowsView
 {
 	public Microsoft.VisualC.MFC.CWinFormsView m_view;
-	public cy m_delegate_map_proxy;
+	public gcroot<delegate_proxy_type> m_delegate_map_proxy;
 
 	internal class delegate_proxy_type
 	{

@@ -123,7 +123,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Microsoft.VisualC.MFC.CWinFormsEventsHelper GetEventsHelper(cw* handle)
+	internal unsafe static Microsoft.VisualC.MFC.CWinFormsEventsHelper GetEventsHelper(gcroot<Microsoft.VisualC.MFC.CWinFormsEventsHelper>* handle)
 	{
 		// The handle's first 8 bytes hold a GCHandle converted to an integer. Reading it back
 		// gives the managed helper object it keeps alive.
@@ -131,7 +131,7 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static Microsoft.VisualC.MFC.CWinFormsEventsHelper GetEventsHelperConst(cw* handle)
+	internal unsafe static Microsoft.VisualC.MFC.CWinFormsEventsHelper GetEventsHelperConst(gcroot<Microsoft.VisualC.MFC.CWinFormsEventsHelper>* handle)
 	{
 		return (Microsoft.VisualC.MFC.CWinFormsEventsHelper)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
@@ -429,7 +429,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeGCHandle(ct* handle)
+	internal unsafe static void FreeGCHandle(gcroot<Control>* handle)
 	{
 		// The slot is zeroed after Free so that no later read or free can reuse a handle that has
 		// already been released.
@@ -439,7 +439,7 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecuritySafeCritical]
-	internal unsafe static ct* AllocGCHandle(ct* handle)
+	internal unsafe static gcroot<Control>* AllocGCHandle(gcroot<Control>* handle)
 	{
 		// The handle is allocated with a null target and filled in later through SetDelegateProxy.
 		// Until then, GetDelegateProxy returns null.
@@ -449,27 +449,27 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static void FreeGCHandle(cv* handle)
+	internal unsafe static void FreeGCHandle(gcroot<System.Data.DataTable>* handle)
 	{
 		((GCHandle)new IntPtr(*(long*)handle)).Free();
 		*(long*)handle = 0L;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static CConRowsView.delegate_proxy_type GetDelegateProxy(cy* handle)
+	internal unsafe static CConRowsView.delegate_proxy_type GetDelegateProxy(gcroot<CConRowsView.delegate_proxy_type>* handle)
 	{
 		return (CConRowsView.delegate_proxy_type)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
 
 	[SecuritySafeCritical]
-	internal unsafe static CConRowsView.delegate_proxy_type GetDelegateProxyConst(cy* handle)
+	internal unsafe static CConRowsView.delegate_proxy_type GetDelegateProxyConst(gcroot<CConRowsView.delegate_proxy_type>* handle)
 	{
 		return (CConRowsView.delegate_proxy_type)((GCHandle)new IntPtr(*(long*)handle)).Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static cy* SetDelegateProxy(cy* handle, CConRowsView.delegate_proxy_type t)
+	internal unsafe static gcroot<CConRowsView.delegate_proxy_type>* SetDelegateProxy(gcroot<CConRowsView.delegate_proxy_type>* handle, CConRowsView.delegate_proxy_type t)
 	{
 		// Only the target is replaced. The same GCHandle stays in the slot, so the slot must have
 		// been set up by AllocGCHandle first.
@@ -480,7 +480,7 @@ internal partial class Module1
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal unsafe static void FreeGCHandle(cy* handle)
+	internal unsafe static void FreeGCHandle(gcroot<CConRowsView.delegate_proxy_type>* handle)
 	{
 		((GCHandle)new IntPtr(*(long*)handle)).Free();
 		*(long*)handle = 0L;
@@ -488,7 +488,7 @@ internal partial class Module1
 
 	[SecuritySafeCritical]
 	[DebuggerStepThrough]
-	internal unsafe static cy* AllocGCHandle(cy* handle)
+	internal unsafe static gcroot<CConRowsView.delegate_proxy_type>* AllocGCHandle(gcroot<CConRowsView.delegate_proxy_type>* handle)
 	{
 		*(long*)handle = (long)(IntPtr)GCHandle.Alloc(null);
 		return handle;

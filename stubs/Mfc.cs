@@ -32,30 +32,15 @@ namespace Microsoft.VisualC.MFC
 	}
 }
 
-// gcroot: 8 bytes holding a GCHandle as a long.
-internal struct ct
-{
-	public long m_handle;
-}
-
-internal struct cv
-{
-	public long m_handle;
-}
-
-internal struct cw
-{
-	public long m_handle;
-}
-
-internal struct cy
+// A managed T held from native memory: 8 bytes holding a GCHandle as a long.
+internal struct gcroot<T>
 {
 	public long m_handle;
 }
 
 internal unsafe struct CWnd
 {
-	public ct m_hWnd;
+	public gcroot<Control> m_hWnd;
 	// The class's Get...MessageMap function, standing in for the virtual GetMessageMap.
 	public void* m_pfnGetMessageMap;
 }
