@@ -100,9 +100,9 @@ internal partial class Module1
 		ReleaseRowsDoc(rowsDoc);
 		FreeGCHandle(&rowsDoc->m_table);
 		FreeGCHandle(&rowsView->m_delegate_map_proxy);
-		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.cr*)rowsView);
-		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.cr*)rowsFrame);
-		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.cr*)dataView);
+		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.CWinFormsControl*)rowsView);
+		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.CWinFormsControl*)rowsFrame);
+		ReleaseWinFormsWnd((Microsoft.VisualC.MFC.CWinFormsControl*)dataView);
 		DeletePointer(rowsDoc);
 		DeletePointer(rowsView);
 		DeletePointer(rowsFrame);

@@ -397,7 +397,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static void ReleaseWinFormsWnd(Microsoft.VisualC.MFC.cr* wnd)
+	internal unsafe static void ReleaseWinFormsWnd(Microsoft.VisualC.MFC.CWinFormsControl* wnd)
 	{
 		ReleaseWnd((CWnd*)wnd);
 	}

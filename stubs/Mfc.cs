@@ -22,7 +22,7 @@ namespace Microsoft.VisualC.MFC
 		public CView m_view;
 	}
 
-	internal struct cr
+	internal struct CWinFormsControl
 	{
 		public CWnd m_wnd;
 	}
