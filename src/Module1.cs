@@ -114,7 +114,7 @@ internal partial class Module1
 	{
 		// GetKeyState is negative while a key is down. Help is shown only for F1 pressed with no
 		// Alt, Shift or Ctrl. Returning 0 leaves other help requests to the caller.
-		if (GetKeyState(112) < 0 && GetKeyState(18) >= 0 && GetKeyState(16) >= 0 && GetKeyState(17) >= 0)
+		if (GetKeyState((int)Keys.F1) < 0 && GetKeyState((int)Keys.Menu) >= 0 && GetKeyState((int)Keys.ShiftKey) >= 0 && GetKeyState((int)Keys.ControlKey) >= 0)
 		{
 			ShowDataViewHelp(view);
 			return 1;

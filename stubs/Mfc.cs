@@ -195,7 +195,7 @@ internal partial class Module1
 
 	internal static short GetKeyState(int nVirtKey)
 	{
-		Keys modifier = nVirtKey == 16 ? Keys.Shift : (nVirtKey == 17 ? Keys.Control : (nVirtKey == 18 ? Keys.Alt : Keys.None));
+		Keys modifier = nVirtKey == (int)Keys.ShiftKey ? Keys.Shift : (nVirtKey == (int)Keys.ControlKey ? Keys.Control : (nVirtKey == (int)Keys.Menu ? Keys.Alt : Keys.None));
 		bool down = keyDown[nVirtKey & 255] || (modifier != Keys.None && (Control.ModifierKeys & modifier) != Keys.None);
 		return (short)(down ? -128 : 0);
 	}

@@ -18,12 +18,12 @@ public unsafe class HostTests
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
 			tagHELPINFO info;
-			Module1.keyDown[112] = true;
+			Module1.keyDown[(int)Keys.F1] = true;
 			long shown = Module1.SendMessage((CWnd*)Module1.dataView, 83u, 0UL, (long)(&info));
-			Module1.keyDown[16] = true;
+			Module1.keyDown[(int)Keys.ShiftKey] = true;
 			long withShift = Module1.SendMessage((CWnd*)Module1.dataView, 83u, 0UL, (long)(&info));
-			Module1.keyDown[112] = false;
-			Module1.keyDown[16] = false;
+			Module1.keyDown[(int)Keys.F1] = false;
+			Module1.keyDown[(int)Keys.ShiftKey] = false;
 			Console.SetOut(console);
 			Assert.Equal(1L, shown);
 			Assert.Equal(0L, withShift);
