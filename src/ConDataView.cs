@@ -42,7 +42,7 @@ internal partial class Module1
 
 	internal static int scaledHeight;
 
-	// What the start made, released by ReleaseDataView at exit.
+	// What OpenDataView made, released by ReleaseDataView at exit.
 	internal unsafe static CConDataView* dataView;
 
 	internal unsafe static CConRowsFrame* rowsFrame;
@@ -53,7 +53,7 @@ internal partial class Module1
 
 	private static bool started;
 
-	// The start: makes the data view bar, its rows frame, the rows view with its grid and the
+	// Makes the data view bar, its rows frame, the rows view with its grid and the
 	// document holding the table, joins them and shows the bar in the host frame.
 	internal unsafe static CConRowsView* OpenDataView(DataTable table)
 	{

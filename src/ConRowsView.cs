@@ -159,7 +159,7 @@ internal partial class Module1
 		return false;
 	}
 
-	internal unsafe static void SelectRowRanges(CConRowsView* view, char* szRange, int* pCount)
+	internal unsafe static void SelectRowNumbers(CConRowsView* view, char* szRange, int* pCount)
 	{
 		// Items are 1-based row numbers or ranges such as 4-5, comma-separated.
 		foreach (string item in new string(szRange).Split(','))

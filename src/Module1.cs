@@ -643,7 +643,7 @@ internal partial class Module1
 			nRow = nCurrentRow - 1;
 			break;
 		case CConDataView.eSelectType.Range:
-			SelectRowRanges(view, szRange, nActualRowsSelected);
+			SelectRowNumbers(view, szRange, nActualRowsSelected);
 			return FindRows(view, szRange, nActualRowsSelected, nFindExact, nFindAll);
 		case CConDataView.eSelectType.Find:
 			return FindRows(view, szRange, nActualRowsSelected, nFindExact, nFindAll);

@@ -3,7 +3,7 @@ using System.Data;
 using System.Threading;
 using System.Windows.Forms;
 
-// Runs test code on one UI thread, and opens the data view through the start.
+// Runs test code on one UI thread, and opens the data view through OpenDataView.
 internal static unsafe class Ui
 {
 	private static readonly Control control = Start();
